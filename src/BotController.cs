@@ -249,6 +249,11 @@ public class BotController : MonoBehaviour
                 if (healthCurrent <= 0)
                 {
                     isded = true;
+                    gm.GetComponent<MissionManager>().killCurrent++;
+                    if (botType == FOX)
+                        PlayerController.Instance.currentFox++;
+                    else if (botType == BEAR)
+                        PlayerController.Instance.currentBear++;
                     if (!isBoss)
                     {
                         // Reward: 50 for bots aggressive on enable, 25 for passive ones, 500 for

@@ -525,7 +525,7 @@ public class GameManager : MonoBehaviour
         }
         // Damage rises 10% per skill level and is multiplied by (1 + Horn), e.g. skill 5 with Horn
         // 1 gives 1.5 × 2 = 3.
-        GetComponent<PlayerController>().dmg_multiplier = (1 + PlayerPrefs.GetInt("Skill_0_lvl", 0) / 10f)*(1+PlayerPrefs.GetInt("Horn", 0));
+        GetComponent<PlayerController>().dmg_multiplier = (1 + PlayerPrefs.GetInt("Skill_0_lvl" + PlayerController.Instance.idTexture, 0) / 10f)*(1+PlayerPrefs.GetInt("Horn", 0));
     }
 
 	public void SaveTutor()

@@ -412,6 +412,7 @@ public class PlayerController : MonoBehaviour
                     if (PTC.colobj.name == "Acorn_colection" || PTC.colobj.name == "Acorn_colection(Clone)")
                     {
                         GameManager.Instance.playerInfo.xpCurrency += 50;
+                        GetComponent<MissionManager>().objectCurrent++;
                     }
                     // The trigger's reference and tag are cleared after Destroy, so the same frame
                     // does not reuse the destroyed object.
@@ -1332,7 +1333,7 @@ public class PlayerController : MonoBehaviour
         }
         // Stats, eating, and mission checks run only in the Play state. That way the sleep pause
         // from FellAsleep freezes hunger and eating progress.
-        if (gm.gameState == GameManagerState.Play)
+        if (gm.gameState == GameManager.GameState.Play)
         {
 
             UpdateStats();
@@ -1349,7 +1350,7 @@ public class PlayerController : MonoBehaviour
 
     public void FixedUpdate()
     {
-        if (gm.gameState == GameManagerState.Play)
+        if (gm.gameState == GameManager.GameState.Play)
         {
             UpdateMovement();
 

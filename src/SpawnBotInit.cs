@@ -50,9 +50,9 @@ public class SpawnBotInit : MonoBehaviour {
 	public float VillageRadiusSqr;
 
 	void Awake(){
-		// Stores the collider radius as is, not squared, despite the field name; the collider is
-		// then disabled so it never triggers.
-		VillageRadiusSqr = VillageCenter.gameObject.GetComponent<SphereCollider>().radius;
+		// Stores the collider radius squared; the collider is then disabled so it never triggers.
+		float villageRadius = VillageCenter.gameObject.GetComponent<SphereCollider>().radius;
+		VillageRadiusSqr = villageRadius * villageRadius;
 		VillageCenter.GetComponent<SphereCollider>().enabled = false;
 	}
 	

@@ -158,7 +158,7 @@ namespace LANRIDOR {
 			}
 			else {
 				imageSoundButton.sprite = soundDisabled;
-				soundSlider.value = 1;
+				soundSlider.value = 0;
 			}
 			
 			music.enabled = (PlayerPrefs.GetInt("musicOnOff", 1) == 1) ? true : false;
@@ -168,7 +168,7 @@ namespace LANRIDOR {
 			}
 			else {
 				imageMusicButton.sprite = musicDisabled;
-				musicSlider.value = 1;
+				musicSlider.value = 0;
 			}
 			
 			if (LevelMax <= 4) {

@@ -1,0 +1,316 @@
+// Stand-in for Unity's physics (UnityEngine), kept plain: colliders are volumes in world space
+// (boxes, spheres, capsules), raycasts hit them, triggers report what they overlap, and a
+// Rigidbody moves by its velocity and gravity and stops on the colliders it meets.
+// Own code, written from what the game's scripts call.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public struct LayerMask
+	{
+		public int value;
+		public static implicit operator int(LayerMask m) => m.value;
+		public static implicit operator LayerMask(int v) => new LayerMask { value = v };
+		public override string ToString() => value.ToString();
+	}
+
+	public struct RaycastHit
+	{
+		public Vector3 point, normal;
+		public float distance;
+		public Collider collider;
+		public Transform transform => collider.transform;
+	}
+
+	public class Collision
+	{
+		public Collider collider;
+		public GameObject gameObject => collider.gameObject;
+		public Transform transform => collider.transform;
+	}
+
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity;
+		public bool useGravity = true;
+		public bool isKinematic;
+		public float mass = 1;
+		internal HashSet<Collider> contacts = new HashSet<Collider>();
+	}
+
+	/// <summary> A volume in world space: an oriented box, or a segment swept by a radius (sphere, capsule). </summary>
+	struct Shape
+	{
+		public bool box;
+		public Vector3 c, ax, ay, az, half, p0, p1;
+		public float r, bound;
+	}
+
+	public abstract class Collider : Component
+	{
+		public bool enabled = true;
+		public bool isTrigger;
+		public Vector3 center;
+
+		public Rigidbody attachedRigidbody
+		{
+			get
+			{
+				for (Transform t = transform; t != null; t = t.parent)
+				{
+					Rigidbody rb = t.GetComponent<Rigidbody>();
+					if (rb != null) return rb;
+				}
+				return null;
+			}
+		}
+
+		internal bool Live => enabled && !destroyed && gameObject.activeInHierarchy;
+		internal abstract Shape World();
+
+		internal Shape Capsule(Vector3 c, Vector3 axis, float halfLength, float r) =>
+			new Shape { c = c, p0 = c - axis * halfLength, p1 = c + axis * halfLength, r = r, bound = halfLength + r };
+
+		internal static Vector3 Abs(Vector3 v) => new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z));
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 size = Vector3.one;
+		internal override Shape World()
+		{
+			Quaternion q = transform.rotation;
+			Vector3 h = Vector3.Scale(Abs(transform.lossyScale), size) / 2;
+			return new Shape { box = true, c = transform.TransformPoint(center), ax = q * Vector3.right, ay = q * Vector3.up, az = q * Vector3.forward, half = h, bound = h.magnitude };
+		}
+	}
+
+	public class SphereCollider : Collider
+	{
+		public float radius = 0.5f;
+		internal override Shape World()
+		{
+			Vector3 s = Abs(transform.lossyScale);
+			return Capsule(transform.TransformPoint(center), Vector3.up, 0, radius * Math.Max(s.x, Math.Max(s.y, s.z)));
+		}
+	}
+
+	public class CapsuleCollider : Collider
+	{
+		public float radius = 0.5f;
+		public float height = 2;
+		/// <summary> 0 X, 1 Y, 2 Z. </summary>
+		public int direction = 1;
+		internal override Shape World()
+		{
+			Vector3 s = Abs(transform.lossyScale);
+			Vector3 axis = direction == 0 ? Vector3.right : direction == 1 ? Vector3.up : Vector3.forward;
+			float r = radius * Math.Max(direction == 0 ? 0 : s.x, Math.Max(direction == 1 ? 0 : s.y, direction == 2 ? 0 : s.z));
+			return Capsule(transform.TransformPoint(center), transform.rotation * axis, Math.Max(height * s[direction] / 2 - r, 0), r);
+		}
+	}
+
+	public static class Physics
+	{
+		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+		static HashSet<(Collider, Collider)> triggerPairs = new HashSet<(Collider, Collider)>();
+
+		static Collider[] LiveColliders() => Engine.Live().SelectMany(g => g.components).OfType<Collider>().Where(c => c.Live).ToArray();
+
+		/// <summary> The nearest collider on the mask's layers that the ray enters; a ray that starts inside one does not hit it. </summary>
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask)
+		{
+			hit = default;
+			hit.distance = float.PositiveInfinity;
+			Vector3 d = direction.normalized;
+			foreach (Collider c in LiveColliders())
+			{
+				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
+				Shape s = c.World();
+				float t = s.box ? RayBox(origin, d, s, out Vector3 n) : RayCapsule(origin, d, s, out n);
+				if (t >= 0 && t <= maxDistance && t < hit.distance)
+					hit = new RaycastHit { point = origin + d * t, normal = n, distance = t, collider = c };
+			}
+			return hit.collider != null;
+		}
+
+		static float RayBox(Vector3 o, Vector3 d, Shape s, out Vector3 normal)
+		{
+			Vector3[] axes = { s.ax, s.ay, s.az };
+			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
+			normal = Vector3.zero;
+			for (int i = 0; i < 3; i++)
+			{
+				float e = Vector3.Dot(axes[i], s.c - o), f = Vector3.Dot(axes[i], d), h = s.half[i];
+				if (Math.Abs(f) < 1e-8f) { if (Math.Abs(e) > h) return -1; continue; }
+				float t1 = (e - h) / f, t2 = (e + h) / f;
+				Vector3 n = -axes[i] * Math.Sign(f);
+				if (t1 > t2) (t1, t2) = (t2, t1);
+				if (t1 > tmin) { tmin = t1; normal = n; }
+				tmax = Math.Min(tmax, t2);
+				if (tmin > tmax) return -1;
+			}
+			return tmin >= 0 ? tmin : -1;
+		}
+
+		static float RayCapsule(Vector3 o, Vector3 d, Shape s, out Vector3 normal)
+		{
+			normal = Vector3.zero;
+			if ((ClosestOnSegment(o, s.p0, s.p1) - o).sqrMagnitude <= s.r * s.r) return -1;
+			Vector3 ba = s.p1 - s.p0, oa = o - s.p0;
+			float baba = Vector3.Dot(ba, ba), bard = Vector3.Dot(ba, d), baoa = Vector3.Dot(ba, oa);
+			float t = -1;
+			if (baba > 1e-8f)
+			{
+				float a = baba - bard * bard, b = baba * Vector3.Dot(d, oa) - baoa * bard;
+				float c = baba * Vector3.Dot(oa, oa) - baoa * baoa - s.r * s.r * baba, h = b * b - a * c;
+				if (h >= 0 && Math.Abs(a) > 1e-8f)
+				{
+					float tc = (-b - (float)Math.Sqrt(h)) / a, y = baoa + tc * bard;
+					if (y > 0 && y < baba) t = tc;
+				}
+			}
+			if (t < 0)
+				foreach (Vector3 p in new[] { s.p0, s.p1 })
+				{
+					Vector3 oc = o - p;
+					float b = Vector3.Dot(d, oc), h = b * b - (Vector3.Dot(oc, oc) - s.r * s.r);
+					float ts = h >= 0 ? -b - (float)Math.Sqrt(h) : -1;
+					if (ts >= 0 && (t < 0 || ts < t)) t = ts;
+				}
+			if (t >= 0)
+			{
+				Vector3 hp = o + d * t;
+				normal = (hp - ClosestOnSegment(hp, s.p0, s.p1)).normalized;
+			}
+			return t;
+		}
+
+		static Vector3 ClosestOnSegment(Vector3 p, Vector3 a, Vector3 b)
+		{
+			Vector3 ab = b - a;
+			float l = ab.sqrMagnitude;
+			return l < 1e-10f ? a : a + ab * Mathf.Clamp01(Vector3.Dot(p - a, ab) / l);
+		}
+
+		static float SegmentDistanceSqr(Vector3 p1, Vector3 q1, Vector3 p2, Vector3 q2)
+		{
+			Vector3 d1 = q1 - p1, d2 = q2 - p2, r = p1 - p2;
+			float a = d1.sqrMagnitude, e = d2.sqrMagnitude, f = Vector3.Dot(d2, r), s, t;
+			if (a <= 1e-8f && e <= 1e-8f) return r.sqrMagnitude;
+			if (a <= 1e-8f) { s = 0; t = Mathf.Clamp01(f / e); }
+			else
+			{
+				float c = Vector3.Dot(d1, r);
+				if (e <= 1e-8f) { t = 0; s = Mathf.Clamp01(-c / a); }
+				else
+				{
+					float b = Vector3.Dot(d1, d2), den = a * e - b * b;
+					s = den > 1e-8f ? Mathf.Clamp01((b * f - c * e) / den) : 0;
+					t = (b * s + f) / e;
+					if (t < 0) { t = 0; s = Mathf.Clamp01(-c / a); }
+					else if (t > 1) { t = 1; s = Mathf.Clamp01((b - c) / a); }
+				}
+			}
+			return (p1 + d1 * s - (p2 + d2 * t)).sqrMagnitude;
+		}
+
+		static float BoxDistance(Vector3 p, Shape b)
+		{
+			Vector3 d = p - b.c, q = b.c;
+			Vector3[] axes = { b.ax, b.ay, b.az };
+			for (int i = 0; i < 3; i++) q += axes[i] * Mathf.Clamp(Vector3.Dot(d, axes[i]), -b.half[i], b.half[i]);
+			return (p - q).magnitude;
+		}
+
+		static bool BoxesOverlap(Shape a, Shape b)
+		{
+			Vector3[] A = { a.ax, a.ay, a.az }, B = { b.ax, b.ay, b.az };
+			var axes = new List<Vector3>(A.Concat(B));
+			foreach (Vector3 u in A) foreach (Vector3 v in B)
+				{
+					Vector3 c = Vector3.Cross(u, v);
+					if (c.sqrMagnitude > 1e-6f) axes.Add(c.normalized);
+				}
+			Vector3 t = b.c - a.c;
+			foreach (Vector3 l in axes)
+			{
+				float ra = 0, rb = 0;
+				for (int i = 0; i < 3; i++) { ra += a.half[i] * Math.Abs(Vector3.Dot(A[i], l)); rb += b.half[i] * Math.Abs(Vector3.Dot(B[i], l)); }
+				if (Math.Abs(Vector3.Dot(t, l)) > ra + rb) return false;
+			}
+			return true;
+		}
+
+		/// <summary> Touching counts as overlapping. A capsule against a box is measured at nine points of its segment. </summary>
+		internal static bool Overlap(Collider x, Collider y)
+		{
+			Shape a = x.World(), b = y.World();
+			if ((a.c - b.c).magnitude > a.bound + b.bound) return false;
+			if (a.box && b.box) return BoxesOverlap(a, b);
+			if (!a.box && !b.box) return SegmentDistanceSqr(a.p0, a.p1, b.p0, b.p1) <= (a.r + b.r) * (a.r + b.r);
+			Shape cap = a.box ? b : a, box = a.box ? a : b;
+			int n = cap.p0 == cap.p1 ? 1 : 9;
+			for (int i = 0; i < n; i++)
+				if (BoxDistance(Vector3.Lerp(cap.p0, cap.p1, n == 1 ? 0 : i / (n - 1f)), box) <= cap.r) return true;
+			return false;
+		}
+
+		/// <summary> One physics step: bodies move and stop on solid colliders, then triggers report. </summary>
+		internal static void Step(float dt)
+		{
+			Collider[] cols = LiveColliders();
+			foreach (Rigidbody rb in Engine.Live().SelectMany(g => g.components).OfType<Rigidbody>().ToArray())
+			{
+				if (rb.destroyed || rb.isKinematic || !rb.gameObject.activeInHierarchy) continue;
+				Collider[] own = cols.Where(c => !c.isTrigger && c.attachedRigidbody == rb).ToArray();
+				List<Collider> Touching() => cols.Where(c => !c.isTrigger && c.attachedRigidbody != rb && own.Any(o => Overlap(o, c))).ToList();
+				if (rb.useGravity) rb.velocity += gravity * dt;
+				Transform t = rb.transform;
+				Vector3 old = t.position;
+				List<Collider> before = Touching();
+				t.position = old + rb.velocity * dt;
+				List<Collider> met = Touching();
+				if (met.Count > 0)
+				{
+					t.position = old + new Vector3(rb.velocity.x, 0, rb.velocity.z) * dt;
+					rb.velocity.y = 0;
+					if (before.Count == 0 && Touching().Count > 0) { t.position = old; rb.velocity = Vector3.zero; }
+				}
+				var now = new HashSet<Collider>(met.Concat(before));
+				foreach (Collider c in now)
+					if (!rb.contacts.Contains(c))
+					{
+						Engine.Send(rb.gameObject, "OnCollisionEnter", new Collision { collider = c });
+						Engine.Send(c.gameObject, "OnCollisionEnter", new Collision { collider = own.FirstOrDefault() });
+					}
+				rb.contacts = now;
+			}
+
+			var pairs = new HashSet<(Collider, Collider)>();
+			foreach (Collider t in cols.Where(c => c.isTrigger))
+				foreach (Collider c in cols)
+				{
+					if (c.gameObject == t.gameObject || pairs.Contains((c, t))) continue;
+					Rigidbody rb = t.attachedRigidbody;
+					if (rb != null && rb == c.attachedRigidbody) continue;
+					if (Overlap(t, c)) pairs.Add((t, c));
+				}
+			foreach ((Collider t, Collider c) in pairs)
+			{
+				string m = triggerPairs.Contains((t, c)) ? "OnTriggerStay" : "OnTriggerEnter";
+				Engine.Send(t.gameObject, m, c);
+				Engine.Send(c.gameObject, m, t);
+			}
+			foreach ((Collider t, Collider c) in triggerPairs)
+				if (!pairs.Contains((t, c)) && t.Live && c.Live)
+				{
+					Engine.Send(t.gameObject, "OnTriggerExit", c);
+					Engine.Send(c.gameObject, "OnTriggerExit", t);
+				}
+			triggerPairs = pairs;
+		}
+	}
+}
