@@ -117,6 +117,8 @@ public static class Program
 		string s => "\"" + s + "\"",
 		Array a => "[" + string.Join(", ", a.Cast<object>().Select(Text)) + "]",
 		float f => f.ToString("0.###", CultureInfo.InvariantCulture),
+		_ when v.GetType().Assembly == typeof(GameManager).Assembly && v.GetType().IsValueType && !v.GetType().IsEnum =>
+			"{" + string.Join(", ", v.GetType().GetFields().Select(f => f.Name + "=" + Text(f.GetValue(v)))) + "}",
 		_ => Convert.ToString(v, CultureInfo.InvariantCulture)
 	};
 }

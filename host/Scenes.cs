@@ -68,7 +68,7 @@ public static class Scenes
 		{
 			made = false;
 			foreach (GameObject g in Engine.SceneObjects())
-				foreach (MonoBehaviour c in g.GetComponents<MonoBehaviour>())
+				foreach (MonoBehaviour c in g.GetComponents<MonoBehaviour>().Where(c => c.GetType().Assembly == typeof(GameManager).Assembly))
 					foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 					{
 						if (!(f.GetValue(c) is null) || leaveEmpty.Contains(f.Name)) continue;
@@ -103,6 +103,7 @@ public static class Scenes
 		levels.LevelMax = 20;
 		levels.popupLevels = Obj("popupLevels", active: false);
 		levels.popupOptions = Obj("popupOptions", active: false);
+		levels.textLoading = Obj("textLoadingStart", active: false);
 		levels.textLoadingLevel = Obj("textLoadingLevel", active: false);
 		levels.panelLevel = Add<GridLayoutGroup>("panelLevel", levels.popupLevels.transform);
 		levels.panelLevelSwipe = levels.panelLevel.gameObject.AddComponent<SwipePanelLevel>();

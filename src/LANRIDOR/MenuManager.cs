@@ -202,7 +202,8 @@ namespace LANRIDOR {
 		public void btnSoundOnOff() {
 			bool sound;
 			
-			if (PlayerPrefs.GetInt("soundOnOff") == 0) {
+			// A missing key counts as on, as in PlayerPrefsLoad.
+			if (PlayerPrefs.GetInt("soundOnOff", 1) == 0) {
 				PlayerPrefs.SetInt("soundOnOff", 1);
 				sound = true;
 				imageSoundButton.sprite = soundEnabled;
@@ -223,7 +224,7 @@ namespace LANRIDOR {
 		public void btnMusicOnOff() {
 			bool music2;
 			
-			if (PlayerPrefs.GetInt("musicOnOff") == 0) {
+			if (PlayerPrefs.GetInt("musicOnOff", 1) == 0) {
 				PlayerPrefs.SetInt("musicOnOff", 1);
 				music2 = true;
 				imageMusicButton.sprite = musicEnabled;

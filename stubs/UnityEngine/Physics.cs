@@ -117,7 +117,19 @@ namespace UnityEngine
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		static HashSet<(Collider, Collider)> triggerPairs = new HashSet<(Collider, Collider)>();
 
-		static Collider[] LiveColliders() => Engine.Live().SelectMany(g => g.components).OfType<Collider>().Where(c => c.Live).ToArray();
+		static Collider[] cached;
+		static int cachedFrame = -1;
+
+		/// <summary> The colliders of the scene, gathered once a frame and each time a physics step begins. </summary>
+		static Collider[] LiveColliders(bool fresh = false)
+		{
+			if (fresh || cachedFrame != Time.frameCount)
+			{
+				cached = Engine.Live().SelectMany(g => g.components).OfType<Collider>().ToArray();
+				cachedFrame = Time.frameCount;
+			}
+			return cached.Where(c => c.Live).ToArray();
+		}
 
 		/// <summary> The nearest collider on the mask's layers that the ray enters; a ray that starts inside one does not hit it. </summary>
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask)
@@ -228,27 +240,29 @@ namespace UnityEngine
 		static bool BoxesOverlap(Shape a, Shape b)
 		{
 			Vector3[] A = { a.ax, a.ay, a.az }, B = { b.ax, b.ay, b.az };
-			var axes = new List<Vector3>(A.Concat(B));
-			foreach (Vector3 u in A) foreach (Vector3 v in B)
-				{
-					Vector3 c = Vector3.Cross(u, v);
-					if (c.sqrMagnitude > 1e-6f) axes.Add(c.normalized);
-				}
 			Vector3 t = b.c - a.c;
-			foreach (Vector3 l in axes)
+			bool Separated(Vector3 l)
 			{
 				float ra = 0, rb = 0;
 				for (int i = 0; i < 3; i++) { ra += a.half[i] * Math.Abs(Vector3.Dot(A[i], l)); rb += b.half[i] * Math.Abs(Vector3.Dot(B[i], l)); }
-				if (Math.Abs(Vector3.Dot(t, l)) > ra + rb) return false;
+				return Math.Abs(Vector3.Dot(t, l)) > ra + rb + 1e-5f * l.magnitude;
+			}
+			for (int i = 0; i < 3; i++)
+			{
+				if (Separated(A[i]) || Separated(B[i])) return false;
+				for (int j = 0; j < 3; j++)
+				{
+					Vector3 c = Vector3.Cross(A[i], B[j]);
+					if (c.sqrMagnitude > 1e-6f && Separated(c)) return false;
+				}
 			}
 			return true;
 		}
 
 		/// <summary> Touching counts as overlapping. A capsule against a box is measured at nine points of its segment. </summary>
-		internal static bool Overlap(Collider x, Collider y)
+		static bool Overlap(Shape a, Shape b)
 		{
-			Shape a = x.World(), b = y.World();
-			if ((a.c - b.c).magnitude > a.bound + b.bound) return false;
+			if ((a.c - b.c).sqrMagnitude > (a.bound + b.bound) * (a.bound + b.bound)) return false;
 			if (a.box && b.box) return BoxesOverlap(a, b);
 			if (!a.box && !b.box) return SegmentDistanceSqr(a.p0, a.p1, b.p0, b.p1) <= (a.r + b.r) * (a.r + b.r);
 			Shape cap = a.box ? b : a, box = a.box ? a : b;
@@ -258,15 +272,25 @@ namespace UnityEngine
 			return false;
 		}
 
+		/// <summary> Whether a script on the collider's object takes trigger messages. </summary>
+		static bool Listens(Collider c) => c.gameObject.components.Any(m => m is MonoBehaviour &&
+			(Engine.Method(m.GetType(), "OnTriggerEnter") ?? Engine.Method(m.GetType(), "OnTriggerStay") ?? Engine.Method(m.GetType(), "OnTriggerExit")) != null);
+
 		/// <summary> One physics step: bodies move and stop on solid colliders, then triggers report. </summary>
 		internal static void Step(float dt)
 		{
-			Collider[] cols = LiveColliders();
+			Collider[] cols = LiveColliders(true);
+			var shapes = cols.ToDictionary(c => c, c => c.World());
 			foreach (Rigidbody rb in Engine.Live().SelectMany(g => g.components).OfType<Rigidbody>().ToArray())
 			{
 				if (rb.destroyed || rb.isKinematic || !rb.gameObject.activeInHierarchy) continue;
 				Collider[] own = cols.Where(c => !c.isTrigger && c.attachedRigidbody == rb).ToArray();
-				List<Collider> Touching() => cols.Where(c => !c.isTrigger && c.attachedRigidbody != rb && own.Any(o => Overlap(o, c))).ToList();
+				Collider[] others = cols.Where(c => !c.isTrigger && c.attachedRigidbody != rb).ToArray();
+				List<Collider> Touching()
+				{
+					Shape[] mine = own.Select(o => o.World()).ToArray();
+					return others.Where(c => mine.Any(o => Overlap(o, shapes[c]))).ToList();
+				}
 				if (rb.useGravity) rb.velocity += gravity * dt;
 				Transform t = rb.transform;
 				Vector3 old = t.position;
@@ -279,6 +303,7 @@ namespace UnityEngine
 					rb.velocity.y = 0;
 					if (before.Count == 0 && Touching().Count > 0) { t.position = old; rb.velocity = Vector3.zero; }
 				}
+				foreach (Collider o in own) shapes[o] = o.World();
 				var now = new HashSet<Collider>(met.Concat(before));
 				foreach (Collider c in now)
 					if (!rb.contacts.Contains(c))
@@ -289,14 +314,16 @@ namespace UnityEngine
 				rb.contacts = now;
 			}
 
+			// Only pairs with a script that takes the messages are looked at; the others would say nothing.
+			var listens = cols.ToDictionary(c => c, Listens);
 			var pairs = new HashSet<(Collider, Collider)>();
 			foreach (Collider t in cols.Where(c => c.isTrigger))
 				foreach (Collider c in cols)
 				{
-					if (c.gameObject == t.gameObject || pairs.Contains((c, t))) continue;
+					if (!listens[t] && !listens[c] || c.gameObject == t.gameObject || pairs.Contains((c, t))) continue;
 					Rigidbody rb = t.attachedRigidbody;
 					if (rb != null && rb == c.attachedRigidbody) continue;
-					if (Overlap(t, c)) pairs.Add((t, c));
+					if (Overlap(shapes[t], shapes[c])) pairs.Add((t, c));
 				}
 			foreach ((Collider t, Collider c) in pairs)
 			{
