@@ -243,7 +243,7 @@ public static class Scenes
 		// acorn collection behind, a wolf further out.
 		Add<wandrer>("wandrer", position: new Vector3(0, 0, 2.5f)).speed = 0.5f;
 		Place("BotStag", new Vector3(0, 0, 2.5f));
-		Place("BotWolf", new Vector3(25, 0, 25));
+		Place("BotWolf", new Vector3(30, 0, -35));
 		for (int z = 6; z <= 24; z += 2) Place("Acorn", new Vector3(0, 0, z));
 		Place("Acorn_colection", new Vector3(0, 0, -4));
 		Box<BoxCollider>(Obj("Water", position: new Vector3(5, 0, 0)), new Vector3(0, 0.5f, 0), new Vector3(3, 1, 3), true).tag = "water";
@@ -272,7 +272,7 @@ public static class Scenes
 		for (int i = 0; i < 8; i++)
 		{
 			float a = i * Mathf.PI / 4;
-			Add<SpawnBot>("SpawnPoint" + i, init.transform, new Vector3(40 * Mathf.Cos(a), 0, 40 * (float)System.Math.Sin(a))).lm = 1 << GroundLayer;
+			Add<SpawnBot>("SpawnPoint" + i, init.transform, new Vector3(45 * Mathf.Cos(a), 0, 45 * (float)System.Math.Sin(a))).lm = 1 << GroundLayer;
 		}
 		var radar = Add<Radar>("Radar");
 		radar.gr = Enumerable.Range(1, 10).Select(i => Add<Image>("dot" + i, radar.transform).gameObject).ToArray();

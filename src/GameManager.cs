@@ -202,7 +202,8 @@ public class GameManager : MonoBehaviour
 
         bool Onof;
 
-        if (PlayerPrefs.GetInt("musicOnOff") == 0)  //  disabled
+        // A missing key counts as on, as in Awake.
+        if (PlayerPrefs.GetInt("musicOnOff", 1) == 0)  //  disabled
         {
 			PlayerPrefs.SetInt("musicOnOff", 1);		//  enable
 			Onof = true;
