@@ -48,8 +48,9 @@ public class PlayerTests : GameTest
 		Assert.Equal(0.5f, Gm.SoundEffects[3].volume, 3);
 		Run("call GameManager GameManager btnMusicOnOff", "wait 0.1");
 		Assert.False(Gm.music.enabled);
-		Run("call musicSlider Slider set_value 0.3", "wait 0.1", "call GameManager GameManager SaveMusicValue");
+		Run("call musicSlider Slider set_value 0.3", "wait 0.1");
 		Assert.True(Gm.music.enabled);
+		Run("call musicSlider Slider set_value 0.3", "call GameManager GameManager SaveMusicValue");
 		Assert.Equal(0.3f, PlayerPrefs.GetFloat("music"), 3);
 	}
 
