@@ -299,8 +299,11 @@ namespace UnityEngine
 				List<Collider> met = Touching();
 				if (met.Count > 0)
 				{
-					t.position = old + new Vector3(rb.velocity.x, 0, rb.velocity.z) * dt;
-					rb.velocity.y = 0;
+					// Resting on what it met: it slides on, slowed by friction.
+					Vector3 slide = new Vector3(rb.velocity.x, 0, rb.velocity.z);
+					t.position = old + slide * dt;
+					float speed = slide.magnitude, friction = 0.6f * -gravity.y * dt;
+					rb.velocity = speed > friction ? slide * (1 - friction / speed) : Vector3.zero;
 					if (before.Count == 0 && Touching().Count > 0) { t.position = old; rb.velocity = Vector3.zero; }
 				}
 				foreach (Collider o in own) shapes[o] = o.World();
