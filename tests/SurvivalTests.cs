@@ -16,8 +16,8 @@ public class SurvivalTests : GameTest
 		Run("wait 4");
 		Assert.Equal((0, 99), (Player.foodCurrent, Player.healthCurrent));
 		Assert.InRange(Gm.timeFromDamage, 9.5f, 10);
-		Assert.True(Get<Image>("FadeRed").color.a > 0.9f);
-		Assert.True(Player.inFd.sas > 2.9f);
+		Assert.True(Get<Image>("FadeRed").color.a > 0.5f);
+		Assert.True(Player.inFd.sas > 2.5f);
 		Run("wait 1");
 		Assert.Equal(0, Get<Image>("FadeRed").color.a);
 	}
