@@ -66,6 +66,9 @@ public class PlayerTests : GameTest
 		Assert.InRange(Obj("MapArrow").transform.eulerAngles.y, 265, 275);
 		Run("axis Vertical -1", "wait 1", "axis Vertical 0", "wait 0.1");
 		Assert.InRange(Player.player.transform.position.z, p.z - 1, p.z - 0.5f);
+		p = Player.player.transform.position;
+		Run("axis Vertical 0.5", "wait 0.02", "call GameManager PlayerController MovePlayer");
+		Assert.InRange(Player.player.transform.position.x - p.x, 0.35f, 0.4f);
 	}
 
 	[Fact]
