@@ -139,7 +139,7 @@ public static class Scenes
 	}
 
 	/// <summary> The upgrade menu, in both scenes: the skins, the four skills' buttons and bars of five cells. </summary>
-	static void UpgradeMenu()
+	static SP_upgradeMenu UpgradeMenu()
 	{
 		var menu = Add<SP_upgradeMenu>("SP_upgradeMenu");
 		menu.Images = new[] { Sprite("skin0"), Sprite("skin1"), Sprite("skin2") };
@@ -153,6 +153,7 @@ public static class Scenes
 			cells.cells = Enumerable.Range(1, 5).Select(n => Add<Image>("cell" + n, bar.transform)).ToArray();
 			typeof(SP_upgradeMenu).GetField("Bar_" + skills[i]).SetValue(menu, bar);
 		}
+		return menu;
 	}
 
 	static void Game()
@@ -277,7 +278,11 @@ public static class Scenes
 		var radar = Add<Radar>("Radar");
 		radar.gr = Enumerable.Range(1, 10).Select(i => Add<Image>("dot" + i, radar.transform).gameObject).ToArray();
 
-		UpgradeMenu();
+		// In the game the upgrade menu is the shop's panel, closed until its button opens it.
+		pc.Shop = UpgradeMenu().gameObject;
+		pc.Shop.SetActive(false);
+		Btn("btnShop", () => pc.Shop.SetActive(true));
+		Btn("btnCloseShop", () => pc.Shop.SetActive(false), pc.Shop.transform);
 		Add<MoneyUpgrader>("MoneyUpgrader");
 		Add<BtnAp>("BtnAp");
 		Add<HideRestart>("btnRestart");

@@ -53,6 +53,7 @@ public class MenuTests : GameTest
 		Assert.True(Obj("popupLevels").activeSelf);
 		var levels = Object.FindObjectOfType<LANRIDOR.MenuManager>().levelButtons;
 		Assert.Equal(20, levels.Length);
+		Assert.True(Get<SwipePanelLevel>("panelLevel").enabled);
 		Assert.True(levels[0].starsOpened[1].activeSelf);
 		Assert.False(levels[0].starsOpened[2].activeSelf);
 		Assert.Equal("2", levels[1].textLevelNumber.text);

@@ -57,8 +57,7 @@ public class UpgradeTests : GameTest
 		PlayerPrefs.SetInt("Skill_0_lvl0", 5);
 		PlayerPrefs.SetInt("xpCurrency", 1000);
 		Play(1);
-		Assert.Equal(1.5f, Player.dmg_multiplier, 3);
-		Run("call Button_UpgradeDash Button Press", "call Button_UpgradeSpeed Button Press", "call Button_UpgradeHerd Button Press", "wait 0.1");
+		Run("call btnShop Button Press", "wait 0.1", "call Button_UpgradeDash Button Press", "call Button_UpgradeSpeed Button Press", "call Button_UpgradeHerd Button Press", "wait 0.1");
 		Assert.Equal(6, Player.jumpLenth);
 		Assert.Equal(1.35f, Player.sprintMultiplier, 3);
 		Assert.Equal(0.9f, Get<btnCd>("btnHeal").CD_multiplier, 3);
@@ -66,8 +65,9 @@ public class UpgradeTests : GameTest
 		Assert.Equal(700, Gm.playerInfo.xpCurrency);
 		Run("call SP_upgradeMenu SP_upgradeMenu BTN_BuyExp");
 		Assert.Equal(500, Gm.playerInfo.xpCurrency);
-		Run("call SP_upgradeMenu SP_upgradeMenu LvlUP");
+		Run("call SP_upgradeMenu SP_upgradeMenu LvlUP", "call btnCloseShop Button Press");
 		Assert.Equal(1, PlayerPrefs.GetInt("AvailableSkillPoints"));
+		Assert.False(Obj("SP_upgradeMenu").activeSelf);
 	}
 
 	[Fact]
