@@ -4,9 +4,6 @@ using Xunit;
 
 public class BotTests : GameTest
 {
-	static BotController Spawn(string bot, Vector3 position) =>
-		((GameObject)Object.Instantiate(Resources.Load(bot), position, Quaternion.identity)).GetComponent<BotController>();
-
 	[Fact]
 	public void CalmBotsWalkAfterTheWanderer()
 	{

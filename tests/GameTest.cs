@@ -55,5 +55,9 @@ public abstract class GameTest : IDisposable
 	protected static void Turn(float seconds, int side = 1) =>
 		Run("axis Horizontal " + side, "wait " + seconds, "axis Horizontal 0", "wait 0.1");
 
+	/// <summary> A bot made from its prefab, as SpawnBot makes them. </summary>
+	protected static BotController Spawn(string bot, Vector3 position) =>
+		((GameObject)Object.Instantiate(Resources.Load(bot), position, Quaternion.identity)).GetComponent<BotController>();
+
 	protected static void Walk(float seconds) => Run("axis Vertical 1", "wait " + seconds, "axis Vertical 0", "wait 0.1");
 }
