@@ -18,7 +18,7 @@ namespace Heyzap
 	}
 
 	/// <summary> One kind of ad: its fetched ad and its listener. </summary>
-	public class HZAdKind
+	class HZAdKind
 	{
 		bool available;
 		HZInterstitialAd.AdDisplayListener listener;

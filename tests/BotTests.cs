@@ -54,7 +54,7 @@ public class BotTests : GameTest
 		Run("call MenuManager MenuManager LoadSurvival", "call GameManager GameManager SaveTutor", "call GameManager GameManager ChangeState Play", "wait 2");
 		SpawnBot[] points = Object.FindObjectOfType<SpawnBotInit>().spawns;
 		Assert.True(points[0].isInsideVillage);
-		Assert.False(points.Skip(1).Any(p => p.isInsideVillage));
+		Assert.DoesNotContain(points.Skip(1), p => p.isInsideVillage);
 		GameObject[] made = Object.FindObjectsOfType<Transform>().Where(t => t.parent == GameObject.Find("_Bots").transform).Select(t => t.gameObject).ToArray();
 		GameObject[] animals = made.Where(g => g.CompareTag("Animal")).ToArray();
 		Assert.NotEmpty(animals);

@@ -51,7 +51,7 @@ namespace UnityEngine
 	public class MeshRenderer : Renderer { }
 	public class MeshFilter : Component { }
 	public class TerrainData : Object { }
-	public class Terrain : Behaviour { public TerrainData terrainData; }
+	public class Terrain : Behaviour { }
 	public class NavMeshAgent : Behaviour { }
 	public class CharacterController : Component { }
 }

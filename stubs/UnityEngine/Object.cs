@@ -83,9 +83,7 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() => components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault();
-		public Component GetComponent(Type t) => components.FirstOrDefault(c => !c.destroyed && t.IsInstanceOfType(c));
 		public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
-		public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
 			transform.Subtree().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToArray();
 
@@ -113,9 +111,7 @@ namespace UnityEngine
 		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 		public bool CompareTag(string t) => gameObject.tag == t;
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
-		public Component GetComponent(Type t) => gameObject.GetComponent(t);
 		public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-		public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
 	}
 
@@ -150,8 +146,6 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(string methodName) =>
 			StartCoroutine((IEnumerator)Engine.Method(GetType(), methodName).Invoke(this, null));
-
-		public void StopAllCoroutines() => Engine.coroutines.RemoveAll(c => c.owner == this);
 	}
 
 	public class YieldInstruction { }
@@ -225,7 +219,6 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		public Vector3 forward => rotation * Vector3.forward;
 		public Vector3 up => rotation * Vector3.up;
-		public Vector3 right => rotation * Vector3.right;
 
 		public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 		public Vector3 InverseTransformPoint(Vector3 p)
@@ -237,9 +230,6 @@ namespace UnityEngine
 
 		public void Translate(Vector3 v, Space space = Space.Self) => position += space == Space.World ? v : rotation * v;
 		public void Rotate(Vector3 euler) => localRotation = localRotation * Quaternion.Euler(euler);
-
-		public int childCount => children.Count;
-		public Transform GetChild(int i) => children[i];
 
 		/// <summary> A child by name, or by a path of names such as "a/b/c". </summary>
 		public Transform Find(string path)

@@ -34,9 +34,6 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public bool useGravity = true;
-		public bool isKinematic;
-		public float mass = 1;
 		internal HashSet<Collider> contacts = new HashSet<Collider>();
 	}
 
@@ -283,7 +280,7 @@ namespace UnityEngine
 			var shapes = cols.ToDictionary(c => c, c => c.World());
 			foreach (Rigidbody rb in Engine.Live().SelectMany(g => g.components).OfType<Rigidbody>().ToArray())
 			{
-				if (rb.destroyed || rb.isKinematic || !rb.gameObject.activeInHierarchy) continue;
+				if (rb.destroyed || !rb.gameObject.activeInHierarchy) continue;
 				Collider[] own = cols.Where(c => !c.isTrigger && c.attachedRigidbody == rb).ToArray();
 				Collider[] others = cols.Where(c => !c.isTrigger && c.attachedRigidbody != rb).ToArray();
 				List<Collider> Touching()
@@ -291,7 +288,7 @@ namespace UnityEngine
 					Shape[] mine = own.Select(o => o.World()).ToArray();
 					return others.Where(c => mine.Any(o => Overlap(o, shapes[c]))).ToList();
 				}
-				if (rb.useGravity) rb.velocity += gravity * dt;
+				rb.velocity += gravity * dt;
 				Transform t = rb.transform;
 				Vector3 old = t.position;
 				List<Collider> before = Touching();
