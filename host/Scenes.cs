@@ -12,7 +12,7 @@ public static class Scenes
 {
 	const int GroundLayer = 8, StumpLayer = 31;
 	/// <summary> References that are empty in the inspector and filled by the scripts themselves. </summary>
-	static readonly string[] leaveEmpty = { "takenMaterial", "colobj", "path", "targer", "agent", "hChild" };
+	static readonly string[] leaveEmpty = { "takenMaterial", "colobj" };
 
 	public static void Register()
 	{
