@@ -18,17 +18,15 @@ namespace UnityEngine
 
 	public struct RaycastHit
 	{
-		public Vector3 point, normal;
+		public Vector3 point;
 		public float distance;
 		public Collider collider;
-		public Transform transform => collider.transform;
 	}
 
 	public class Collision
 	{
 		public Collider collider;
 		public GameObject gameObject => collider.gameObject;
-		public Transform transform => collider.transform;
 	}
 
 	public class Rigidbody : Component
@@ -138,35 +136,32 @@ namespace UnityEngine
 			{
 				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
 				Shape s = c.World();
-				float t = s.box ? RayBox(origin, d, s, out Vector3 n) : RayCapsule(origin, d, s, out n);
+				float t = s.box ? RayBox(origin, d, s) : RayCapsule(origin, d, s);
 				if (t >= 0 && t <= maxDistance && t < hit.distance)
-					hit = new RaycastHit { point = origin + d * t, normal = n, distance = t, collider = c };
+					hit = new RaycastHit { point = origin + d * t, distance = t, collider = c };
 			}
 			return hit.collider != null;
 		}
 
-		static float RayBox(Vector3 o, Vector3 d, Shape s, out Vector3 normal)
+		static float RayBox(Vector3 o, Vector3 d, Shape s)
 		{
 			Vector3[] axes = { s.ax, s.ay, s.az };
 			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
-			normal = Vector3.zero;
 			for (int i = 0; i < 3; i++)
 			{
 				float e = Vector3.Dot(axes[i], s.c - o), f = Vector3.Dot(axes[i], d), h = s.half[i];
 				if (Math.Abs(f) < 1e-8f) { if (Math.Abs(e) > h) return -1; continue; }
 				float t1 = (e - h) / f, t2 = (e + h) / f;
-				Vector3 n = -axes[i] * Math.Sign(f);
 				if (t1 > t2) (t1, t2) = (t2, t1);
-				if (t1 > tmin) { tmin = t1; normal = n; }
+				tmin = Math.Max(tmin, t1);
 				tmax = Math.Min(tmax, t2);
 				if (tmin > tmax) return -1;
 			}
 			return tmin >= 0 ? tmin : -1;
 		}
 
-		static float RayCapsule(Vector3 o, Vector3 d, Shape s, out Vector3 normal)
+		static float RayCapsule(Vector3 o, Vector3 d, Shape s)
 		{
-			normal = Vector3.zero;
 			if ((ClosestOnSegment(o, s.p0, s.p1) - o).sqrMagnitude <= s.r * s.r) return -1;
 			Vector3 ba = s.p1 - s.p0, oa = o - s.p0;
 			float baba = Vector3.Dot(ba, ba), bard = Vector3.Dot(ba, d), baoa = Vector3.Dot(ba, oa);
@@ -189,11 +184,6 @@ namespace UnityEngine
 					float ts = h >= 0 ? -b - (float)Math.Sqrt(h) : -1;
 					if (ts >= 0 && (t < 0 || ts < t)) t = ts;
 				}
-			if (t >= 0)
-			{
-				Vector3 hp = o + d * t;
-				normal = (hp - ClosestOnSegment(hp, s.p0, s.p1)).normalized;
-			}
 			return t;
 		}
 
