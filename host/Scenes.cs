@@ -241,10 +241,14 @@ public static class Scenes
 
 		// What lies within a few steps of the start (the player faces +z): a calm stag where the
 		// wanderer stands, a row of food ahead, water to the right, the lair to the left, an
-		// acorn collection behind, a wolf further out.
+		// acorn collection behind, a wolf further out, the boss further still.
 		Add<wandrer>("wandrer", position: new Vector3(0, 0, 2.5f)).speed = 0.5f;
 		Place("BotStag", new Vector3(0, 0, 2.5f));
 		Place("BotWolf", new Vector3(30, 0, -35));
+		// The boss, far out on the other side: worth 500 and kept at any distance.
+		var boss = Place("BotBear", new Vector3(-30, 0, 30)).GetComponent<BotController>();
+		boss.name = "Boss";
+		boss.isBoss = boss.iNeed = true;
 		for (int z = 6; z <= 24; z += 2) Place("Acorn", new Vector3(0, 0, z));
 		Place("Acorn_colection", new Vector3(0, 0, -4));
 		Box<BoxCollider>(Obj("Water", position: new Vector3(5, 0, 0)), new Vector3(0, 0.5f, 0), new Vector3(3, 1, 3), true).tag = "water";
@@ -299,7 +303,6 @@ public static class Scenes
 		levelGame.popupLose = Obj("popupLose", active: false);
 		levelGame.starsEnabled = Enumerable.Range(1, 3).Select(i => Obj("starEnabled" + i, active: false)).ToArray();
 		levelGame.starsDisabled = Enumerable.Range(1, 3).Select(i => Obj("starDisabled" + i)).ToArray();
-		levelGame.cameraAudioListener = Add<AudioListener>("cameraAudioListener");
 		Fill();
 	}
 
@@ -341,10 +344,11 @@ public static class Scenes
 		return g;
 	}
 
-	static void Place(string prefab, Vector3 position)
+	static GameObject Place(string prefab, Vector3 position)
 	{
 		GameObject g = Object.Instantiate(Resources.Load(prefab) as GameObject, position, Quaternion.identity);
 		g.name = prefab;
+		return g;
 	}
 
 	/// <summary> Every name in SpawnBotInit.botsToSpawn: the bots, then the food. </summary>

@@ -166,7 +166,7 @@ public class GameManager : MonoBehaviour
 
         bool Onof;
 
-		if(PlayerPrefs.GetInt("soundOnOff") == 0)	//  disabled
+		if(PlayerPrefs.GetInt("soundOnOff", 1) == 0)	//  disabled
 		{
 			PlayerPrefs.SetInt("soundOnOff", 1);		//  enable
             Onof = true;
@@ -202,7 +202,6 @@ public class GameManager : MonoBehaviour
 
         bool Onof;
 
-        // A missing key counts as on, as in Awake.
         if (PlayerPrefs.GetInt("musicOnOff", 1) == 0)  //  disabled
         {
 			PlayerPrefs.SetInt("musicOnOff", 1);		//  enable
@@ -239,7 +238,7 @@ public class GameManager : MonoBehaviour
 
 	void Awake()
 	{
-        if(PlayerPrefs.GetInt("soundOnOff") == 1)
+        if(PlayerPrefs.GetInt("soundOnOff", 1) == 1)
         {
 			imageSoundButton.sprite = soundEnabled;
 			soundSlider.value = PlayerPrefs.GetFloat("sound");
@@ -248,10 +247,11 @@ public class GameManager : MonoBehaviour
         {
             imageSoundButton.sprite = soundDisabled;
             soundSlider.value = 0;
+            foreach (AudioSource AS in SoundEffects)
+                AS.enabled = false;
         }
         Debug.Log(PlayerPrefs.GetInt("musicOnOff"));
-        // Music defaults to on when the key is missing, but sound uses a default of 0 and starts
-        // off.
+        // Sound and music default to on when the key is missing.
         if (PlayerPrefs.GetInt("musicOnOff", 1) == 1)
         {
             imageMusicButton.sprite = musicEnabled;
@@ -261,6 +261,7 @@ public class GameManager : MonoBehaviour
         {
             imageMusicButton.sprite = musicDisabled;
             musicSlider.value = 0;
+            music.enabled = false;
         }
         
         // Base volumes must be captured before any slider scaling touches the sources.

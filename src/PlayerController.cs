@@ -672,7 +672,7 @@ public class PlayerController : MonoBehaviour
             else if (gm.JoyPos.y < 0)
             {
                 an.SetTrigger("walk");
-                vel += transform.forward * runSpeed * Time.deltaTime * gm.JoyPos.y / 3 * speedFocus;
+                vel += player.transform.forward * runSpeed * Time.deltaTime * gm.JoyPos.y / 3 * speedFocus;
             }
             if (Physics.Raycast(RayOrigin.position, Vector3.up, out RayOut, Mathf.Infinity, trlm))
             {

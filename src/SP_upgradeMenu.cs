@@ -157,7 +157,7 @@ public class SP_upgradeMenu : MonoBehaviour {
 
 	/// <summary>
 	/// In game the lock comes from playerController.boughtTextures; in scene 0 it comes from the
-	/// saved "boughtTexture{id}" key (missing counts as locked).
+	/// saved "boughtTexture{id}" key (missing counts as locked, but skin 0 is always owned).
 	/// </summary>
 	private void IfNotBought ()
 	{
@@ -180,7 +180,7 @@ public class SP_upgradeMenu : MonoBehaviour {
 				UpdateWindow ();
 			}
 		} else {
-			if (PlayerPrefs.GetInt ("boughtTexture" + id.ToString (), 0) == 0) {
+			if (PlayerPrefs.GetInt ("boughtTexture" + id.ToString (), id == 0 ? 1 : 0) == 0) {
 				Lock.SetActive (true);
 				Text_SpNeedDamage.text = "Bought";
 				Text_SpNeedSpeed.text = "Bought";

@@ -45,9 +45,10 @@ public class FightAndFoodTests : GameTest
 	}
 
 	[Fact]
-	public void KillRewardsCountPredatorsFoxesAndBears()
+	public void KillRewardsCountPredatorsFoxesBearsAndTheBoss()
 	{
-		Play(1);
+		PlayerPrefs.SetInt("MaxOpenLevel", 6);
+		Play(6);
 		Turn(2);
 		BotController fox = Spawn("BotFox", Player.trForward.position);
 		fox.healthCurrent = 0;
@@ -57,11 +58,13 @@ public class FightAndFoodTests : GameTest
 		bear.healthCurrent = 0;
 		Run("wait 0.1");
 		Assert.Equal((100, 2, 1), (Gm.playerInfo.xpCurrency, Player.currentAgressive, Player.currentBear));
-		BotController boss = Spawn("BotWolf", Player.trForward.position);
-		boss.isBoss = true;
-		boss.healthCurrent = 0;
-		Run("wait 0.1");
-		Assert.Equal((600, 1), (Gm.playerInfo.xpCurrency, Player.currentBoss));
+		Run("wait 2");
+		BotController boss = Get<BotController>("Boss");
+		boss.transform.position = Player.trForward.position;
+		boss.healthCurrent = 10;
+		Run("wait 0.1", "call GameManager PlayerController PlayerAttack", "wait 0.1");
+		Assert.Equal((100 + 500 + 400, 1), (Gm.playerInfo.xpCurrency, Player.currentBoss));
+		Assert.True(Obj("screenWin").activeSelf);
 	}
 
 	[Fact]

@@ -30,6 +30,7 @@ public class PartsTests : GameTest
 	public void TheLevelGameButtonsPauseLoseAndMoveOn()
 	{
 		Play(1);
+		Assert.True(Get<AudioListener>("cameraAudioListener").enabled);
 		Run("call LevelGame LANRIDOR.GameManager ButtonPause true");
 		Assert.Equal((0f, true), (Time.timeScale, Obj("popupPause").activeSelf));
 		Run("call LevelGame LANRIDOR.GameManager ButtonPause false");

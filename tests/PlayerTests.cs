@@ -39,15 +39,14 @@ public class PlayerTests : GameTest
 	{
 		Play(1);
 		Assert.True(Gm.SoundEffects[0].enabled);
-		Run("call GameManager GameManager btnSoundOnOff", "wait 0.1");
+		Run("call GameManager GameManager btnSoundOnOff", "call GameManager GameManager btnMusicOnOff", "call GameManager GameManager kkkk", "wait 0.1");
 		Assert.False(Gm.SoundEffects[22].enabled);
+		Assert.False(Gm.music.enabled);
 		Run("call soundSlider Slider set_value 0.5", "wait 0.1");
 		Assert.True(Gm.SoundEffects[0].enabled);
 		Assert.Equal(1, Gm.soundSlider.value);
 		Run("call soundSlider Slider set_value 0.5", "call GameManager GameManager SaveSoundValue");
 		Assert.Equal(0.5f, Gm.SoundEffects[3].volume, 3);
-		Run("call GameManager GameManager btnMusicOnOff", "wait 0.1");
-		Assert.False(Gm.music.enabled);
 		Run("call musicSlider Slider set_value 0.3", "wait 0.1");
 		Assert.True(Gm.music.enabled);
 		Run("call musicSlider Slider set_value 0.3", "call GameManager GameManager SaveMusicValue");
@@ -65,7 +64,7 @@ public class PlayerTests : GameTest
 		Assert.InRange(Player.player.transform.eulerAngles.y, 85, 95);
 		Assert.InRange(Obj("MapArrow").transform.eulerAngles.y, 265, 275);
 		Run("axis Vertical -1", "wait 1", "axis Vertical 0", "wait 0.1");
-		Assert.InRange(Player.player.transform.position.z, p.z - 1, p.z - 0.5f);
+		Assert.InRange(Player.player.transform.position.x, p.x - 1, p.x - 0.5f);
 		p = Player.player.transform.position;
 		Run("axis Vertical 0.5", "wait 0.02", "call GameManager PlayerController MovePlayer");
 		Assert.InRange(Player.player.transform.position.x - p.x, 0.35f, 0.4f);

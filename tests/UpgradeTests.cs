@@ -49,6 +49,8 @@ public class UpgradeTests : GameTest
 		Assert.True(Get<Button>("Button_UpgradeDamage").interactable);
 		Run("call SP_upgradeMenu SP_upgradeMenu PrevId", "wait 0.1");
 		Assert.True(Obj("Lock").activeSelf);
+		Run("call SP_upgradeMenu SP_upgradeMenu PrevId", "wait 0.1");
+		Assert.False(Obj("Lock").activeSelf);
 	}
 
 	[Fact]

@@ -119,7 +119,7 @@ namespace LANRIDOR {
 
 		void Awake() {			
 			ScoresOnCurrentLevel = 0;
-			cameraAudioListener.enabled = (PlayerPrefs.GetInt("sound") == 1) ? true : false;
+			cameraAudioListener.enabled = (PlayerPrefs.GetInt("soundOnOff", 1) == 1) ? true : false;
 		}
 	}
 }
