@@ -80,6 +80,7 @@ public static class Program
 	static void Call(GameObject g, string type, string method, string[] args)
 	{
 		Component c = Part(g, type);
+		if (c is MonoBehaviour b && !b.enabled) throw new ArgumentException(g.name + "'s " + type + " is disabled");
 		MethodInfo m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length)
 			?? throw new ArgumentException(type + " has no public " + method + " with " + args.Length + " argument(s)");
 		object[] values = m.GetParameters().Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i], true)

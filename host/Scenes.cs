@@ -110,7 +110,6 @@ public static class Scenes
 		levels.panelLevels = levels.panelLevel.gameObject;
 		levels.controlTypeImage = new[] { Add<Image>("controlType0"), Add<Image>("controlType1") };
 		levels.SoundEffects = Add<AudioSource>("SoundEffects").gameObject;
-		levels.music = Add<AudioSource>("music");
 		var template = Obj("btnLevel1", levels.panelLevels.transform);
 		var button = template.AddComponent<LANRIDOR.LevelButton>();
 		template.AddComponent<Image>();
@@ -174,8 +173,6 @@ public static class Scenes
 		// A purchase's reward: nothing is bought here, so it stays off.
 		gmObj.AddComponent<IfYouBuyItIGiveYouMoney>().enabled = false;
 		gm.age = 2;
-		gm.gameURL = "https://example.com/game";
-		gm.screenPause = Obj("screenPause", active: false);
 		gm.screenWin = Obj("screenWin", active: false);
 		gm.screenLose = Obj("screenLose", active: false);
 		gm.allyDeath = Obj("allyDeath", active: false);
@@ -211,12 +208,8 @@ public static class Scenes
 		pc.PTC = Trigger("PTC", player.transform, 1.2f);
 		pc.trForward = pc.PTC.transform;
 		pc.PTCBack = Trigger("PTCBack", player.transform, -1.2f);
-		pc.trCenter = Obj("trCenter", player.transform, new Vector3(0, 1, 0)).transform;
-		pc.trJump = Obj("trJump", player.transform).transform;
-		pc.stPos = Obj("StartPoint").transform;
 		pc.textures = new[] { new Texture { name = "skin0" }, new Texture { name = "skin1" }, new Texture { name = "skin2" } };
 		pc.boughtTextures = new bool[3];
-		pc.texturesPrices = new[] { 0, 1000, 2000 };
 		pc.Damage = 10;
 		pc.runSpeed = 4;
 		pc.turnSpeed = 45;

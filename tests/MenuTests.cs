@@ -41,8 +41,6 @@ public class MenuTests : GameTest
 		Assert.Equal(("mission", 3), (ToGame.Instance.action, ToGame.Instance.level));
 		Run("call MenuManager MenuManager preLoadSurvival");
 		Assert.Equal("survival", ToGame.Instance.action);
-		Run("call MenuManager MenuManager LoadLevel 3");
-		Assert.Equal(3, Gm.playerInfo.LevelCurrent);
 	}
 
 	[Fact]

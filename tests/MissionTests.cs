@@ -66,11 +66,12 @@ public class MissionTests : GameTest
 		Assert.Equal("300", Get<Text>("moneyText").text);
 
 		Play(1);
-		Run("call GameManager GameManager WatchAndRestart", "wait 0.1");
-		Assert.Equal((1, 300), (Application.loadedLevel, Gm.playerInfo.xpCurrency));
 		Gm.playerInfo.xpCurrency = 320;
 		Run("call GameManager GameManager kkkk", "wait 0.1");
-		Assert.Equal(320, Gm.playerInfo.xpCurrency);
+		Assert.Equal((1, 320), (Application.loadedLevel, Gm.playerInfo.xpCurrency));
+		GameObject lose = Obj("screenLose");
+		Run("call GameManager GameManager Lose", "call GameManager GameManager WatchAndRestart");
+		Assert.False(lose.activeSelf);
 
 		Run("call GameManager GameManager Reborn", "wait 0.1");
 		Assert.Equal(320, Gm.playerInfo.xpCurrency);

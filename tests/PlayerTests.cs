@@ -28,6 +28,7 @@ public class PlayerTests : GameTest
 	public void ThePurchaseRewardOfSaveTutorNeedsItsComponentAndComesOnce()
 	{
 		Play(1);
+		Assert.Throws<System.ArgumentException>(() => Run("call GameManager IfYouBuyItIGiveYouMoney getMoney"));
 		Assert.Equal(0, Gm.playerInfo.xpCurrency);
 		Gm.GetComponent<IfYouBuyItIGiveYouMoney>().enabled = true;
 		Run("call GameManager GameManager SaveTutor", "call GameManager GameManager SaveTutor");

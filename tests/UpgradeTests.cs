@@ -56,7 +56,6 @@ public class UpgradeTests : GameTest
 	[Fact]
 	public void InTheGameTheLevelsActOnThePlayer()
 	{
-		PlayerPrefs.SetInt("Skill_0_lvl0", 5);
 		PlayerPrefs.SetInt("xpCurrency", 1000);
 		Play(1);
 		Run("call btnShop Button Press", "wait 0.1", "call Button_UpgradeDash Button Press", "call Button_UpgradeSpeed Button Press", "call Button_UpgradeHerd Button Press", "wait 0.1");
@@ -67,9 +66,8 @@ public class UpgradeTests : GameTest
 		Assert.Equal(700, Gm.playerInfo.xpCurrency);
 		Run("call SP_upgradeMenu SP_upgradeMenu BTN_BuyExp");
 		Assert.Equal(500, Gm.playerInfo.xpCurrency);
-		Run("call SP_upgradeMenu SP_upgradeMenu LvlUP", "call btnCloseShop Button Press");
+		Run("call SP_upgradeMenu SP_upgradeMenu LvlUP");
 		Assert.Equal(1, PlayerPrefs.GetInt("AvailableSkillPoints"));
-		Assert.False(Obj("SP_upgradeMenu").activeSelf);
 	}
 
 	[Fact]

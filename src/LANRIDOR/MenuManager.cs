@@ -202,7 +202,6 @@ namespace LANRIDOR {
 		public void btnSoundOnOff() {
 			bool sound;
 			
-			// A missing key counts as on, as in PlayerPrefsLoad.
 			if (PlayerPrefs.GetInt("soundOnOff", 1) == 0) {
 				PlayerPrefs.SetInt("soundOnOff", 1);
 				sound = true;

@@ -47,8 +47,7 @@ namespace UnityEngine
 		public float fieldOfView = 60;
 	}
 
-	public class Renderer : Component { public bool enabled = true; }
-	public class MeshRenderer : Renderer { }
+	public class MeshRenderer : Component { }
 	public class MeshFilter : Component { }
 	public class TerrainData : Object { }
 	public class Terrain : Behaviour { }

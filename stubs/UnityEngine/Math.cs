@@ -182,7 +182,5 @@ namespace UnityEngine
 		public static float value => (float)rng.NextDouble();
 		/// <summary> Integers: max is excluded. </summary>
 		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
-		/// <summary> Floats: max is included. </summary>
-		public static float Range(float min, float max) => min + (max - min) * value;
 	}
 }

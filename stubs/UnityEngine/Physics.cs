@@ -1,6 +1,6 @@
 // Stand-in for Unity's physics (UnityEngine), kept plain: colliders are volumes in world space
-// (boxes, spheres, capsules), raycasts hit them, triggers report what they overlap, and a
-// Rigidbody moves by its velocity and gravity and stops on the colliders it meets.
+// (boxes, spheres, upright capsules), raycasts hit the boxes, triggers report what they overlap,
+// and a Rigidbody moves by its velocity and gravity and stops on the colliders it meets.
 // Own code, written from what the game's scripts call.
 using System;
 using System.Collections.Generic;
@@ -92,18 +92,16 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary> Upright: along the object's y axis. </summary>
 	public class CapsuleCollider : Collider
 	{
 		public float radius = 0.5f;
 		public float height = 2;
-		/// <summary> 0 X, 1 Y, 2 Z. </summary>
-		public int direction = 1;
 		internal override Shape World()
 		{
 			Vector3 s = Abs(transform.lossyScale);
-			Vector3 axis = direction == 0 ? Vector3.right : direction == 1 ? Vector3.up : Vector3.forward;
-			float r = radius * Math.Max(direction == 0 ? 0 : s.x, Math.Max(direction == 1 ? 0 : s.y, direction == 2 ? 0 : s.z));
-			return Capsule(transform.TransformPoint(center), transform.rotation * axis, Math.Max(height * s[direction] / 2 - r, 0), r);
+			float r = radius * Math.Max(s.x, s.z);
+			return Capsule(transform.TransformPoint(center), transform.rotation * Vector3.up, Math.Max(height * s.y / 2 - r, 0), r);
 		}
 	}
 
@@ -126,7 +124,7 @@ namespace UnityEngine
 			return cached.Where(c => c.Live).ToArray();
 		}
 
-		/// <summary> The nearest collider on the mask's layers that the ray enters; a ray that starts inside one does not hit it. </summary>
+		/// <summary> The nearest box on the mask's layers that the ray enters; a ray that starts inside one does not hit it. </summary>
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask)
 		{
 			hit = default;
@@ -134,9 +132,8 @@ namespace UnityEngine
 			Vector3 d = direction.normalized;
 			foreach (Collider c in LiveColliders())
 			{
-				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
-				Shape s = c.World();
-				float t = s.box ? RayBox(origin, d, s) : RayCapsule(origin, d, s);
+				if ((layerMask & (1 << c.gameObject.layer)) == 0 || !(c is BoxCollider)) continue;
+				float t = RayBox(origin, d, c.World());
 				if (t >= 0 && t <= maxDistance && t < hit.distance)
 					hit = new RaycastHit { point = origin + d * t, distance = t, collider = c };
 			}
@@ -158,40 +155,6 @@ namespace UnityEngine
 				if (tmin > tmax) return -1;
 			}
 			return tmin >= 0 ? tmin : -1;
-		}
-
-		static float RayCapsule(Vector3 o, Vector3 d, Shape s)
-		{
-			if ((ClosestOnSegment(o, s.p0, s.p1) - o).sqrMagnitude <= s.r * s.r) return -1;
-			Vector3 ba = s.p1 - s.p0, oa = o - s.p0;
-			float baba = Vector3.Dot(ba, ba), bard = Vector3.Dot(ba, d), baoa = Vector3.Dot(ba, oa);
-			float t = -1;
-			if (baba > 1e-8f)
-			{
-				float a = baba - bard * bard, b = baba * Vector3.Dot(d, oa) - baoa * bard;
-				float c = baba * Vector3.Dot(oa, oa) - baoa * baoa - s.r * s.r * baba, h = b * b - a * c;
-				if (h >= 0 && Math.Abs(a) > 1e-8f)
-				{
-					float tc = (-b - (float)Math.Sqrt(h)) / a, y = baoa + tc * bard;
-					if (y > 0 && y < baba) t = tc;
-				}
-			}
-			if (t < 0)
-				foreach (Vector3 p in new[] { s.p0, s.p1 })
-				{
-					Vector3 oc = o - p;
-					float b = Vector3.Dot(d, oc), h = b * b - (Vector3.Dot(oc, oc) - s.r * s.r);
-					float ts = h >= 0 ? -b - (float)Math.Sqrt(h) : -1;
-					if (ts >= 0 && (t < 0 || ts < t)) t = ts;
-				}
-			return t;
-		}
-
-		static Vector3 ClosestOnSegment(Vector3 p, Vector3 a, Vector3 b)
-		{
-			Vector3 ab = b - a;
-			float l = ab.sqrMagnitude;
-			return l < 1e-10f ? a : a + ab * Mathf.Clamp01(Vector3.Dot(p - a, ab) / l);
 		}
 
 		static float SegmentDistanceSqr(Vector3 p1, Vector3 q1, Vector3 p2, Vector3 q2)
@@ -296,11 +259,7 @@ namespace UnityEngine
 				foreach (Collider o in own) shapes[o] = o.World();
 				var now = new HashSet<Collider>(met.Concat(before));
 				foreach (Collider c in now)
-					if (!rb.contacts.Contains(c))
-					{
-						Engine.Send(rb.gameObject, "OnCollisionEnter", new Collision { collider = c });
-						Engine.Send(c.gameObject, "OnCollisionEnter", new Collision { collider = own.FirstOrDefault() });
-					}
+					if (!rb.contacts.Contains(c)) Engine.Send(rb.gameObject, "OnCollisionEnter", new Collision { collider = c });
 				rb.contacts = now;
 			}
 

@@ -12,7 +12,7 @@ namespace UnityEngine
 		public Vector2 sizeDelta;
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { MiddleCenter }
 }
 
 namespace UnityEngine.Events
@@ -32,7 +32,6 @@ namespace UnityEngine.Events
 	{
 		List<UnityAction> calls = new List<UnityAction>();
 		public void AddListener(UnityAction call) => calls.Add(call);
-		public void RemoveAllListeners() => calls.Clear();
 		public void Invoke() { foreach (UnityAction a in calls.ToArray()) a(); }
 		internal override UnityEventBase Copy(Func<Object, object> remap)
 		{
