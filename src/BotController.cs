@@ -254,6 +254,8 @@ public class BotController : MonoBehaviour
                         PlayerController.Instance.currentFox++;
                     else if (botType == BEAR)
                         PlayerController.Instance.currentBear++;
+                    else if (botType == WOLF)
+                        PlayerController.Instance.currentWofs++;
                     if (!isBoss)
                     {
                         // Reward: 50 for bots aggressive on enable, 25 for passive ones, 500 for
@@ -266,7 +268,7 @@ public class BotController : MonoBehaviour
                         else
                         {
                             GameManager.Instance.playerInfo.xpCurrency += 25;
-                            PlayerController.Instance.currentWofs++;
+                            PlayerController.Instance.currentUnagressive++;
                         }
                     }
                     else

@@ -21,6 +21,7 @@ public class GBNHZshow : MonoBehaviour {
 	// / Adserverser event handler
 	void Awake ()
 	{
+		instance = this;
 		HZInterstitialAd.AdDisplayListener listener = delegate(string adState, string adTag)
 		{
 			if (adState.Equals("show")) { PauseOn (); }
@@ -90,5 +91,7 @@ public class GBNHZshow : MonoBehaviour {
 	void Update()
 	{
 		elapsedTime += Time.deltaTime;
+		t -= Time.deltaTime;
+		if (t < 0) ShowNow ();
 	}
 }

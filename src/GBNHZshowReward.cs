@@ -29,11 +29,12 @@ public class GBNHZshowReward : MonoBehaviour {
 		HZIncentivizedAd.AdDisplayListener listener = delegate(string adState, string adTag)
 		{
 			if (adState.Equals("show")) { PauseOn (); }
-			if (adState.Equals("hide")) { 
-				PauseOff (); 
+			if (adState.Equals("hide")) { PauseOff (); }
+			if (adState.Equals("incentivized_result_complete")) { 
 				if(rewardType == 0) {
-					// Type 0 adds 100, type 1 doubles (300 becomes 600), type 2 restarts. On
-					// levels other than 0, both the saved and the live value change.
+					// Only an ad watched to the end rewards. Type 0 adds 100, type 1 doubles (300
+					// becomes 600), type 2 restarts. On levels other than 0, both the saved and the
+					// live value change.
 					PlayerPrefs.SetInt ("xpCurrency", PlayerPrefs.GetInt ("xpCurrency", 0) + 100);
 					if(Application.loadedLevel != 0)
 						GameManager.Instance.playerInfo.xpCurrency += 100;

@@ -172,8 +172,9 @@ public class GameManager : MonoBehaviour
             Onof = true;
 			imageSoundButton.sprite = soundEnabled;
             // Setting the slider here matters because Update compares it against 0.05 and would
-            // toggle again if it stayed near zero.
+            // toggle again if it stayed near zero, so a volume saved under that comes back full.
             soundSlider.value = PlayerPrefs.GetFloat("sound");
+            if (soundSlider.value < 0.05f) soundSlider.value = 1;
 		}
 		else
 		{
@@ -208,6 +209,7 @@ public class GameManager : MonoBehaviour
 			Onof = true;
 			imageMusicButton.sprite = musicEnabled;
             musicSlider.value = PlayerPrefs.GetFloat("music");
+            if (musicSlider.value < 0.05f) musicSlider.value = 1;
 
         }
         else

@@ -435,7 +435,7 @@ public class PlayerController : MonoBehaviour
     public void Take()
     {
         // Take toggles. The first press puts the food into the mouth bone. The next press drops
-        // whatever object the trigger currently touches, which is not necessarily the carried one.
+        // the carried food while the trigger touches something.
         if (takenMaterial == null)
         {
             if (PTC.coltag == "food" && PTC.colobj != null)
@@ -450,7 +450,7 @@ public class PlayerController : MonoBehaviour
         }
         else if (PTC.colobj != null)
         {
-            PTC.colobj.transform.parent = null;
+            takenMaterial.transform.parent = null;
             takenMaterial = null;
         }
     }
@@ -937,7 +937,7 @@ public class PlayerController : MonoBehaviour
             {
                 WINWIN();
             }
-            else if (gm.playerInfo.LevelCurrent == 2 && currentWofs >= 1)
+            else if (gm.playerInfo.LevelCurrent == 2 && currentUnagressive >= 1)
             {
                 WINWIN();
             }
@@ -1020,7 +1020,7 @@ public class PlayerController : MonoBehaviour
             }
             else if (gm.playerInfo.LevelCurrent == 2)
             {
-                TEXTINFO.text = "Kill " + currentWofs.ToString() + "/1 nonagressive animal";
+                TEXTINFO.text = "Kill " + currentUnagressive.ToString() + "/1 nonagressive animal";
             }
             else if (gm.playerInfo.LevelCurrent == 3)
             {
@@ -1119,9 +1119,8 @@ public class PlayerController : MonoBehaviour
             trft = 0;
             trForward.localScale = new Vector3(trforlocalscale.x, trforlocalscale.y, 0.01f);
         }
-        // This accumulates fixedDeltaTime even though it is called from Update. Every 4 such
-        // steps, food drops by 2 and spirit by 1, unless age is 4 or more.
-        t += Time.fixedDeltaTime;
+        // Every 4 seconds, food drops by 2 and spirit by 1, unless age is 4 or more.
+        t += Time.deltaTime;
         if (t > 4)
         {
             t = 0;

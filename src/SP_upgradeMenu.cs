@@ -292,18 +292,19 @@ public class SP_upgradeMenu : MonoBehaviour {
 
 	private void UpdateStatsInOtherScripts ()
 	{
+		// The worn skin's levels act on the player, whichever skin the menu shows.
 		// Example: damage level 3 with Horn 1 gives (1 + 0.3) * 2 = 2.6; Horn defaults to 0, which
 		// leaves the factor at 1.
-		playerController.dmg_multiplier = (1f + PlayerPrefs.GetInt ("Skill_0_lvl" + id) / 10f) * (1 + PlayerPrefs.GetInt ("Horn", 0));
+		playerController.dmg_multiplier = (1f + PlayerPrefs.GetInt ("Skill_0_lvl" + playerController.idTexture) / 10f) * (1 + PlayerPrefs.GetInt ("Horn", 0));
 		// The dash level drives both jump length (5..10) and button cooldown.
-		playerController.jumpLenth = 5 + PlayerPrefs.GetInt ("Skill_2_lvl" + id);
+		playerController.jumpLenth = 5 + PlayerPrefs.GetInt ("Skill_2_lvl" + playerController.idTexture);
 		// Speed level 5 gives 1.25 + 0.5 = 1.75.
-		playerController.sprintMultiplier = 1.25f + 0.1f * PlayerPrefs.GetInt ("Skill_1_lvl" + id);
+		playerController.sprintMultiplier = 1.25f + 0.1f * PlayerPrefs.GetInt ("Skill_1_lvl" + playerController.idTexture);
 		playerController.runSpeed_multiplier = 1f;
 		btnCd[] cds = FindObjectsOfType<btnCd> ();
 		foreach (btnCd cd in cds) {
 			// Dash level 5 halves the cooldown (1 - 0.5).
-			cd.CD_multiplier = 1f - PlayerPrefs.GetInt ("Skill_2_lvl" + id) / 10f;
+			cd.CD_multiplier = 1f - PlayerPrefs.GetInt ("Skill_2_lvl" + playerController.idTexture) / 10f;
 		}
 	}
 
@@ -341,10 +342,10 @@ public class SP_upgradeMenu : MonoBehaviour {
 		if (Application.loadedLevel != 0) {
 			UpdateStatsInOtherScripts ();
 		}
-		// In game the extra ally goes to playerInfo; in scene 0 it is saved per skin as
-		// "allyAmount{id}".
+		// In game the worn skin's extra ally goes to playerInfo; otherwise it is saved per skin
+		// as "allyAmount{id}".
 		if (index == 3) {//herd upgrade
-			if (Application.loadedLevel != 0) {
+			if (Application.loadedLevel != 0 && id == playerController.idTexture) {
 				gameManager.playerInfo.allyAmount++;
 			} else {
 				PlayerPrefs.SetInt ("allyAmount" + id, PlayerPrefs.GetInt ("allyAmount" + id) + 1);
@@ -358,8 +359,8 @@ public class SP_upgradeMenu : MonoBehaviour {
 
 	public void BTN_BuyExp ()
 	{
-		// The cost of 200 is only taken when the balance covers it.
-		if (gameManager.playerInfo.xpCurrency >= 200) {
+		// The cost of 200 is only taken in the game, when the balance covers it.
+		if (Application.loadedLevel != 0 && gameManager.playerInfo.xpCurrency >= 200) {
 			gameManager.playerInfo.xpCurrency -= 200;
 			playerController.UpdateStatsNow ();
 		}

@@ -1,7 +1,8 @@
 // Stand-in for the Heyzap ad service's plug-in (namespace Heyzap): no ad network is reached.
 // Fetch makes an ad available; Show uses it up, tells the listener "show", puts an ad screen
-// ("HZAd") up for two seconds of real time, then tells the listener "hide". With none fetched,
-// IsAvailable is false and Show shows nothing.
+// ("HZAd") up for two seconds of real time, then tells the listener "hide", and a rewarded ad that
+// played out "incentivized_result_complete". With none fetched, IsAvailable is false and Show shows
+// nothing.
 using UnityEngine;
 
 namespace Heyzap
@@ -37,24 +38,36 @@ namespace Heyzap
 			listener?.Invoke("show", tag);
 			var screen = new GameObject("HZAd").AddComponent<HZAdScreen>();
 			Object.DontDestroyOnLoad(screen);
-			screen.close = () => listener?.Invoke("hide", tag);
+			screen.close = played =>
+			{
+				listener?.Invoke("hide", tag);
+				if (played && kind == "rewarded") listener?.Invoke("incentivized_result_complete", tag);
+			};
 		}
 	}
 
-	/// <summary> The ad on screen; it closes by itself after two seconds of unscaled time. </summary>
+	/// <summary> The ad on screen; it closes by itself after two seconds of unscaled time, or earlier by Close. </summary>
 	public class HZAdScreen : MonoBehaviour
 	{
 		public float timeLeft = 2;
-		internal System.Action close;
+		internal System.Action<bool> close;
+
+		/// <summary> The player's tap on the ad's close button, before it has played out. </summary>
+		public void Close() => End(false);
 
 		void Update()
 		{
 			timeLeft -= Time.unscaledDeltaTime;
-			if (timeLeft > 0 || close == null) return;
-			System.Action c = close;
+			if (timeLeft <= 0) End(true);
+		}
+
+		void End(bool played)
+		{
+			if (close == null) return;
+			System.Action<bool> c = close;
 			close = null;
 			Destroy(gameObject);
-			c();
+			c(played);
 		}
 	}
 

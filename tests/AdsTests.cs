@@ -9,6 +9,16 @@ public class AdsTests : GameTest
 	static bool AdShown => GameObject.Find("HZAd") != null;
 
 	[Fact]
+	public void ALevelOpensWithAnInterstitialAfterASecondOfPlay()
+	{
+		Run("call MenuManager MenuManager LoadLevel 1", "call GameManager GameManager SaveTutor", "call GameManager GameManager ChangeState Play", "wait 0.9");
+		Assert.False(AdShown);
+		Run("wait 0.2");
+		Assert.True(AdShown);
+		Assert.Equal(0, Time.timeScale);
+	}
+
+	[Fact]
 	public void EveryThirdPauseShowsAnInterstitialThatPausesTheGame()
 	{
 		Play(1);
@@ -50,6 +60,8 @@ public class AdsTests : GameTest
 	public void ARewardedAdAddsOneHundredDoublesOrRestarts()
 	{
 		Play(1);
+		Run("call btnReward100 Button Press", "wait 1.6", "call HZAd HZAdScreen Close", "wait 0.1");
+		Assert.Equal(0, Gm.playerInfo.xpCurrency);
 		Run("call btnReward100 Button Press");
 		Assert.False(Get<Button>("btnReward100").interactable);
 		Assert.True(Obj("btnReward100").transform.Find("loading").gameObject.activeSelf);

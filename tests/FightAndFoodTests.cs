@@ -14,7 +14,7 @@ public class FightAndFoodTests : GameTest
 		Assert.Equal(20, stag.healthCurrent);
 		Run("wait 1", "call GameManager PlayerController PlayerAttack", "wait 1", "call GameManager PlayerController PlayerAttack", "wait 0.1");
 		Assert.Equal(25, Gm.playerInfo.xpCurrency);
-		Assert.Equal(1, Player.currentWofs);
+		Assert.Equal(1, Player.currentUnagressive);
 		Assert.Equal(1, Gm.GetComponent<MissionManager>().killCurrent);
 		Run("wait 2.5");
 		Assert.True(stag == null);
@@ -58,12 +58,16 @@ public class FightAndFoodTests : GameTest
 		bear.healthCurrent = 0;
 		Run("wait 0.1");
 		Assert.Equal((100, 2, 1), (Gm.playerInfo.xpCurrency, Player.currentAgressive, Player.currentBear));
+		BotController wolf = Spawn("BotWolf", Player.trForward.position);
+		wolf.healthCurrent = 0;
+		Run("wait 0.1");
+		Assert.Equal((150, 1, 0), (Gm.playerInfo.xpCurrency, Player.currentWofs, Player.currentUnagressive));
 		Run("wait 2");
 		BotController boss = Get<BotController>("Boss");
 		boss.transform.position = Player.trForward.position;
 		boss.healthCurrent = 10;
 		Run("wait 0.1", "call GameManager PlayerController PlayerAttack", "wait 0.1");
-		Assert.Equal((100 + 500 + 400, 1), (Gm.playerInfo.xpCurrency, Player.currentBoss));
+		Assert.Equal((150 + 500 + 400, 1), (Gm.playerInfo.xpCurrency, Player.currentBoss));
 		Assert.True(Obj("screenWin").activeSelf);
 	}
 
@@ -71,7 +75,7 @@ public class FightAndFoodTests : GameTest
 	public void FoodEatenFillsTheBarsAndIsGone()
 	{
 		Play(1);
-		Walk(1.9f);
+		Walk(1.8f);
 		Player.foodCurrent = 50;
 		Player.healthCurrent = 50;
 		Assert.True(Obj("btnFood").activeSelf);
@@ -100,7 +104,7 @@ public class FightAndFoodTests : GameTest
 	public void FoodIsCarriedInTheMouthAndDropped()
 	{
 		Play(1);
-		Walk(1.9f);
+		Walk(1.8f);
 		GameObject acorn = Get<PlayerTriggerCollider>("PTC").colobj;
 		Run("call GameManager PlayerController Take", "wait 0.1");
 		Assert.Equal(acorn, Player.takenMaterial);

@@ -86,8 +86,10 @@ public class MenuTests : GameTest
 		Assert.False(Get<AudioSource>("music").enabled);
 		Run("call musicSlider Slider set_value 0.5", "wait 0.1");
 		Assert.True(Get<AudioSource>("music").enabled);
-		Run("call musicSlider Slider set_value 0.01", "wait 0.1");
+		Run("call musicSlider Slider set_value 0.01", "wait 0.1", "load menu", "wait 0.1");
 		Assert.False(Get<AudioSource>("music").enabled);
+		Run("call LevelMenu LANRIDOR.MenuManager btnMusicOnOff", "wait 0.1");
+		Assert.True(Get<AudioSource>("music").enabled);
 	}
 
 	[Fact]

@@ -62,7 +62,7 @@ public class PartsTests : GameTest
 	{
 		Play(1);
 		Transform hint = Obj("TutorialHint").transform;
-		Run("wait 4");
+		Run("wait 3");
 		Assert.True(hint.localPosition.y > 100);
 		Run("wait 1.1");
 		Assert.False(hint.gameObject.activeSelf);

@@ -52,6 +52,8 @@ public class PlayerTests : GameTest
 		Assert.True(Gm.music.enabled);
 		Run("call musicSlider Slider set_value 0.3", "call GameManager GameManager SaveMusicValue");
 		Assert.Equal(0.3f, PlayerPrefs.GetFloat("music"), 3);
+		Run("call soundSlider Slider set_value 0.02", "wait 0.1", "call GameManager GameManager btnSoundOnOff", "wait 0.1");
+		Assert.True(Gm.SoundEffects[0].enabled);
 	}
 
 	[Fact]

@@ -13,7 +13,7 @@ public class SurvivalTests : GameTest
 		Assert.Equal(196, Get<RectTransform>("barFood").sizeDelta.x, 1);
 
 		Player.foodCurrent = 1;
-		Run("wait 4");
+		Run("wait 3");
 		Assert.Equal((0, 99), (Player.foodCurrent, Player.healthCurrent));
 		Assert.InRange(Gm.timeFromDamage, 9.5f, 10);
 		Assert.True(Get<Image>("FadeRed").color.a > 0.5f);

@@ -17,6 +17,8 @@ public class UpgradeTests : GameTest
 		Run("call Button_UpgradeDamage Button Press", "wait 0.1");
 		Assert.Equal(1, PlayerPrefs.GetInt("Skill_0_lvl0"));
 		Assert.False(Get<Button>("Button_UpgradeDamage").interactable);
+		Run("call SP_upgradeMenu SP_upgradeMenu BTN_BuyExp");
+		Assert.Equal(50, PlayerPrefs.GetInt("xpCurrency"));
 	}
 
 	[Fact]
@@ -57,6 +59,7 @@ public class UpgradeTests : GameTest
 	public void InTheGameTheLevelsActOnThePlayer()
 	{
 		PlayerPrefs.SetInt("xpCurrency", 1000);
+		PlayerPrefs.SetInt("boughtTexture1", 1);
 		Play(1);
 		Run("call btnShop Button Press", "wait 0.1", "call Button_UpgradeDash Button Press", "call Button_UpgradeSpeed Button Press", "call Button_UpgradeHerd Button Press", "wait 0.1");
 		Assert.Equal(6, Player.jumpLenth);
@@ -68,6 +71,8 @@ public class UpgradeTests : GameTest
 		Assert.Equal(500, Gm.playerInfo.xpCurrency);
 		Run("call SP_upgradeMenu SP_upgradeMenu LvlUP");
 		Assert.Equal(1, PlayerPrefs.GetInt("AvailableSkillPoints"));
+		Run("call SP_upgradeMenu SP_upgradeMenu NextId", "call Button_UpgradeHerd Button Press", "wait 0.1");
+		Assert.Equal((6, 1, 1), (Player.jumpLenth, Gm.playerInfo.allyAmount, PlayerPrefs.GetInt("allyAmount1")));
 	}
 
 	[Fact]

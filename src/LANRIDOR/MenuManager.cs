@@ -207,6 +207,9 @@ namespace LANRIDOR {
 				sound = true;
 				imageSoundButton.sprite = soundEnabled;
 				soundSlider.value = PlayerPrefs.GetFloat("sound");
+				// A volume saved under Update's switch-off mark (0.05) comes back full, or Update
+				// would switch the sound off again.
+				if (soundSlider.value < 0.05f) soundSlider.value = 1;
 			}
 			else {
 				PlayerPrefs.SetInt("soundOnOff", 0);
@@ -228,6 +231,7 @@ namespace LANRIDOR {
 				music2 = true;
 				imageMusicButton.sprite = musicEnabled;
 				musicSlider.value = PlayerPrefs.GetFloat("music");
+				if (musicSlider.value < 0.05f) musicSlider.value = 1;
 			}
 			else {
 				PlayerPrefs.SetInt("musicOnOff", 0);
