@@ -11,7 +11,7 @@ public class AdsTests : GameTest
 	[Fact]
 	public void ALevelOpensWithAnInterstitialAfterASecondOfPlay()
 	{
-		Run("call MenuManager MenuManager LoadLevel 1", "call GameManager GameManager SaveTutor", "call GameManager GameManager ChangeState Play", "wait 0.9");
+		Play(1, 0.9f);
 		Assert.False(AdShown);
 		Run("wait 0.2");
 		Assert.True(AdShown);

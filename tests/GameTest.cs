@@ -47,9 +47,9 @@ public abstract class GameTest : IDisposable
 	protected static PlayerController Player => PlayerController.Instance;
 	protected static GameManager Gm => GameManager.Instance;
 
-	/// <summary> From the menu into a level of mission mode, past the tutorial and the opening ad, playing. </summary>
-	protected static void Play(int level) =>
-		Run("call MenuManager MenuManager LoadLevel " + level, "call GameManager GameManager SaveTutor", "call GameManager GameManager ChangeState Play", "wait 3.1");
+	/// <summary> From the menu into a level of mission mode, past the tutorial, playing; by default past the opening ad too. </summary>
+	protected static void Play(int level, float seconds = 3.1f) =>
+		Run("call MenuManager MenuManager LoadLevel " + level, "call GameManager GameManager SaveTutor", "call GameManager GameManager ChangeState Play", "wait " + seconds);
 
 	/// <summary> Turns the horse by the joystick: 90 degrees a second at full stick. </summary>
 	protected static void Turn(float seconds, int side = 1) =>
