@@ -64,7 +64,7 @@ public class AdsControl : MonoBehaviour
 	public void CountMap(){
 		// Every tenth call resets the count, but an ad appears only when GameMode is not 0.
 		if (countMap == 9) {
-			if(GameManager.Instance.playerInfo.GameMode != 0)
+			if(GameManager.Instance.playerInfo.GameMode != GameMode.Training)
 				GBNHZshow.Instance.ShowNow();
 			countMap = 0;
 		}

@@ -227,8 +227,8 @@ public class BotController : MonoBehaviour
 
     void Update()
     {
-        // Bots act only while gameState is 0.
-        if (gm.gameState == 0)
+        // Bots act only while the game is in Play.
+        if (gm.gameState == GameManager.GameState.Play)
         {
             if (!isded)
             {

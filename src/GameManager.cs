@@ -228,7 +228,7 @@ public class GameManager : MonoBehaviour
     {
         // Level 2 of mission mode spawns five stags at random offsets of up to 7 units around the
         // player.
-        if (playerInfo.GameMode == 0 && playerInfo.LevelCurrent == 2)
+        if (playerInfo.GameMode == GameMode.Training && playerInfo.LevelCurrent == 2)
         {
             for (int us = 0; us < 5; us++)
             {
@@ -449,7 +449,7 @@ public class GameManager : MonoBehaviour
         // LevelCurrent is advanced before saving, so MaxOpenLevel unlocks the next level.
         playerInfo.LevelCurrent++;
         GetComponent<AdsControl>().CountWinLose();
-        if (playerInfo.GameMode != 0)
+        if (playerInfo.GameMode != GameMode.Training)
             btnNextLevel.SetActive(true);
         else
             btnNextLevel.SetActive(false);

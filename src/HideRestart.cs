@@ -8,7 +8,7 @@ public class HideRestart : MonoBehaviour {
 	// Use this for initialization
 	void Start () 
     {
-        if (GameManager.Instance.playerInfo.GameMode == 0)
+        if (GameManager.Instance.playerInfo.GameMode == GameMode.Training)
             gameObject.SetActive(false);
         else
             gameObject.SetActive(true);

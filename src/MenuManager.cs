@@ -52,7 +52,7 @@ public class MenuManager : MonoBehaviour {
         if (levelID <= PlayerPrefs.GetInt("MaxOpenLevel",1))
         {
             PlayerPrefs.SetInt("lvls", 0);
-            playerInfo.GAMEMODE = 0;
+            playerInfo.GAMEMODE = GameMode.Training;
             playerInfo.LevelCurrent = levelID;
             SavePlayerData();
             textLoading.SetActive(true);

@@ -23,7 +23,7 @@ namespace LANRIDOR {
 			
 			Time.timeScale = 1;
 			PlayerPrefs.SetInt("LevelCurrent", levelNumber);
-			PlayerPrefs.SetInt("GAMEMODE", 0);
+			PlayerPrefs.SetInt("GAMEMODE", GameMode.Training);
 			Debug.Log("<color=yellow><b><i>Уровень " + levelNumber.ToString() + " загружен</i></b></color>");
 			
 			Application.LoadLevel("game 1");
