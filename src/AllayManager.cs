@@ -38,7 +38,7 @@ public class AllayManager : MonoBehaviour
             hChild.GetComponent<CapsuleCollider>().radius = 1.4f;
             hChild.GetComponent<CapsuleCollider>().center = new Vector3(0, 1.7f, 0.27f);
             hChild.tag = "ally";
-            GameObject hChildGo = Instantiate(hChild, StartPos.transform.position, StartPos.transform.rotation) as GameObject;
+            Instantiate(hChild, StartPos.transform.position, StartPos.transform.rotation);
             child.iAmYourChild = false;
             child.isAlly = false;
             child.iFuckedWithYou = false;

@@ -232,8 +232,7 @@ public class GameManager : MonoBehaviour
         {
             for (int us = 0; us < 5; us++)
             {
-                GameObject g = Instantiate(Resources.Load("BotStag") as GameObject, PlayerController.Instance.player.transform.position + new Vector3(Random.Range(-7, 7), Random.Range(-7, 7), Random.Range(-7, 7)), Quaternion.Euler(0, Random.Range(0, 359), 0)) as GameObject;
-
+                Instantiate(Resources.Load("BotStag") as GameObject, PlayerController.Instance.player.transform.position + new Vector3(Random.Range(-7, 7), Random.Range(-7, 7), Random.Range(-7, 7)), Quaternion.Euler(0, Random.Range(0, 359), 0));
             }
         }
     }

@@ -79,8 +79,7 @@ public class MenuManager : MonoBehaviour {
 	void Start () 
 	{
 		LoadPlayerData();
-        // Resets the "lvls" flag each time the menu opens; the value read here is never used.
-        int asd = PlayerPrefs.GetInt("lvls", 0);
+        // Resets the "lvls" flag each time the menu opens.
         PlayerPrefs.SetInt("lvls", 0);
 
 	}

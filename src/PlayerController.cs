@@ -334,7 +334,7 @@ public class PlayerController : MonoBehaviour
         if(PTC.coltag == "Animal" && PTC.colobj != null)
         {
             barEnemy.gameObject.SetActive(true);
-            barEnemyHealthUpdater.SetAmount((float)PTC.colobj.GetComponent<BotController>().healthCurrent / (float)PTC.colobj.GetComponent<BotController>().healthMax);
+            barEnemyHealthUpdater.SetAmount(PTC.colobj.GetComponent<BotController>().healthCurrent / PTC.colobj.GetComponent<BotController>().healthMax);
         }
         else
         {
@@ -1307,10 +1307,10 @@ public class PlayerController : MonoBehaviour
             }
         }
 
-        barHealthUpdater.SetAmount((float)healthCurrent / (float)healthMax);
-        barEnergyUpdater.SetAmount((float)energyCurrent / (float)energyMax);
-        barFoodUpdater.SetAmount((float)foodCurrent / (float)foodMax);
-        barWaterUpdater.SetAmount((float)spiritCurrent / (float)spiritMax);
+        barHealthUpdater.SetAmount((float)healthCurrent / healthMax);
+        barEnergyUpdater.SetAmount((float)energyCurrent / energyMax);
+        barFoodUpdater.SetAmount((float)foodCurrent / foodMax);
+        barWaterUpdater.SetAmount((float)spiritCurrent / spiritMax);
 
         // Bars are drawn before clamping, so for one frame they can show a value above 1 after a
         // heal or a meal.

@@ -85,7 +85,6 @@ public class SpawnBot : MonoBehaviour
 
 	public void CreateBot ()
 	{
-		float yy = 0.1f;
 		//generate random bot 
 		int rnd = UnityEngine.Random.Range (0, AllChanches);
 		int t = 0;
@@ -121,7 +120,7 @@ public class SpawnBot : MonoBehaviour
 				// Squared distance: the nearest animal must be more than about 9.5 units away.
 				if (md > 90) {
 					//ну если нет падай
-					g = Instantiate (Resources.Load (botToSpawn.NameInResources) as GameObject, gameObject.transform.position + new Vector3 (0, yy, 0), Quaternion.Euler (0, (float)UnityEngine.Random.Range (0, 359), 0)) as GameObject;
+					g = Instantiate (Resources.Load (botToSpawn.NameInResources) as GameObject, gameObject.transform.position + new Vector3 (0, 0.1f, 0), Quaternion.Euler (0, UnityEngine.Random.Range (0, 359), 0));
 					g.transform.SetParent (trBots);
 					g.name = botToSpawn.NameInResources;
 				}
@@ -154,7 +153,7 @@ public class SpawnBot : MonoBehaviour
 					Vector3 player = zpos + new Vector3 (UnityEngine.Random.Range (-5, 5), 100f, UnityEngine.Random.Range (-5, 5));
 					RaycastHit hit;
 					if (Physics.Raycast (player, Vector3.down, out hit, Mathf.Infinity, lm)) {
-						g = Instantiate (Resources.Load (botToSpawn.NameInResources) as GameObject, hit.point + new Vector3 (0, 0.1f, 0), Quaternion.Euler (0, (float)UnityEngine.Random.Range (0, 359), 0)) as GameObject;
+						g = Instantiate (Resources.Load (botToSpawn.NameInResources) as GameObject, hit.point + new Vector3 (0, 0.1f, 0), Quaternion.Euler (0, UnityEngine.Random.Range (0, 359), 0));
 						g.transform.SetParent (trBots);
 						g.name = botToSpawn.NameInResources;
 					}	

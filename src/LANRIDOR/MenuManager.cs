@@ -135,7 +135,7 @@ namespace LANRIDOR {
 				// LevelMax, so each button sits at index level - 1.
 				levelButtons[0] = levelButton.GetComponent<LevelButton>();
 				for (int i = 2; i <= LevelMax; i++) {
-					GameObject tempButton = Instantiate(levelButton) as GameObject;
+					GameObject tempButton = Instantiate(levelButton);
 					tempButton.transform.parent = panelLevels.transform;
 					tempButton.name = "btnLevel" + i.ToString();
 					tempButton.GetComponent<LevelButton>().levelNumber = i;
