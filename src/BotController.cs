@@ -27,7 +27,7 @@ public class BotController : MonoBehaviour
     public NavMeshAgent agent;
 
     private float runSpeed, turnSpeed;
-    private bool isded = false;
+    private bool isDead = false;
     private Animation anim;
     private bool rt;
     GameManager gm;
@@ -35,7 +35,7 @@ public class BotController : MonoBehaviour
     private Quaternion tq;
 
     private bool fly;
-    private float ddd, dddxy;
+    private float distSqr, distSqrXZ;
 
     public bool iNeed = false;
 
@@ -43,7 +43,7 @@ public class BotController : MonoBehaviour
     private int tmp_s;
     private float timeAttack = 0f;
 
-    private float dedtimer;
+    private float deadTimer;
 
     private AnimationsHelper ah;
     private Animator an;
@@ -76,7 +76,7 @@ public class BotController : MonoBehaviour
             plc = PlayerController.Instance;
         }
 
-        dedtimer = DEADTIMER;
+        deadTimer = DEADTIMER;
         healthCurrent = healthMax;
         // Squared once here to match the sqrMagnitude checks: a distToAttack of 3 becomes 9.
         // OnEnable does not square them again.
@@ -147,11 +147,11 @@ public class BotController : MonoBehaviour
 
     void IfToFar()
     {
-        ddd = (trThis.position - trPlayer.position).sqrMagnitude;
+        distSqr = (trThis.position - trPlayer.position).sqrMagnitude;
         // Only the horizontal distance decides destruction, so height differences never count.
-        dddxy = (new Vector3(trThis.position.x, 0, trThis.position.z) - new Vector3(trPlayer.position.x, 0, trPlayer.position.z)).sqrMagnitude;
+        distSqrXZ = (new Vector3(trThis.position.x, 0, trThis.position.z) - new Vector3(trPlayer.position.x, 0, trPlayer.position.z)).sqrMagnitude;
         // Bots flagged iNeed are never destroyed for distance.
-        if (dddxy > DISTTODESTROYSQR && !iNeed)
+        if (distSqrXZ > DISTTODESTROYSQR && !iNeed)
         {
             Destroy(gameObject);
         }
@@ -159,8 +159,8 @@ public class BotController : MonoBehaviour
 
     void ActAgressivly()
     {
-        ddd = (trPlayer.position - transform.position).sqrMagnitude;
-        if (ddd < distToFollow)
+        distSqr = (trPlayer.position - transform.position).sqrMagnitude;
+        if (distSqr < distToFollow)
         {
             // Bites only when bot and player are within 0.6 units vertically. Otherwise the bot
             // keeps wandering.
@@ -168,7 +168,7 @@ public class BotController : MonoBehaviour
             {
                 // distToAttack is squared, so 1.3 times it widens the reach by about 14 percent
                 // (the square root of 1.3 is about 1.14).
-                if (ddd < distToAttack * 1.3f)
+                if (distSqr < distToAttack * 1.3f)
                 {
                     if (timeAttack <= 0f)
                     {
@@ -198,7 +198,7 @@ public class BotController : MonoBehaviour
                         }
                         else if (tmp_s == 1)
                         {
-                            if (ddd < distToAttack * 2)
+                            if (distSqr < distToAttack * 2)
                             {
                                 ChangeState(AWALK);
                             }
@@ -230,7 +230,7 @@ public class BotController : MonoBehaviour
         // Bots act only while the game is in Play.
         if (gm.gameState == GameManager.GameState.Play)
         {
-            if (!isded)
+            if (!isDead)
             {
                 // Any damage turns the bot aggressive.
                 if (healthCurrent < healthMax)
@@ -248,7 +248,7 @@ public class BotController : MonoBehaviour
                 IfToFar();
                 if (healthCurrent <= 0)
                 {
-                    isded = true;
+                    isDead = true;
                     gm.GetComponent<MissionManager>().killCurrent++;
                     if (botType == FOX)
                         PlayerController.Instance.currentFox++;
@@ -259,7 +259,7 @@ public class BotController : MonoBehaviour
                     if (!isBoss)
                     {
                         // Reward: 50 for bots aggressive on enable, 25 for passive ones, 500 for
-                        // bosses. It is paid once, because isded is set first.
+                        // bosses. It is paid once, because isDead is set first.
                         if (wasAgressive)
                         {
                             GameManager.Instance.playerInfo.xpCurrency += 50;
@@ -281,11 +281,11 @@ public class BotController : MonoBehaviour
 
             else
             {
-                // The die trigger is set every frame until dedtimer, 2 s by default, runs out.
+                // The die trigger is set every frame until deadTimer, 2 s by default, runs out.
                 an.SetTrigger("die");
                 GetComponent<AIPathCustom>().enabled = false;
-                dedtimer -= Time.deltaTime;
-                if (dedtimer < 0)
+                deadTimer -= Time.deltaTime;
+                if (deadTimer < 0)
                 {
                     Destroy(gameObject);
                 }
@@ -310,8 +310,8 @@ public class BotController : MonoBehaviour
         if (col.gameObject.CompareTag("DeadForAnimal"))
         {
             // Dies in a kill zone without any reward and is removed after 3 s.
-            isded = true;
-            dedtimer = 3;
+            isDead = true;
+            deadTimer = 3;
         }
     }
 }

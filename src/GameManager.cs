@@ -164,12 +164,12 @@ public class GameManager : MonoBehaviour
         //		setting = false
         //		and hide Sound Effects ON Image
 
-        bool Onof;
+        bool isOn;
 
 		if(PlayerPrefs.GetInt("soundOnOff", 1) == 0)	//  disabled
 		{
 			PlayerPrefs.SetInt("soundOnOff", 1);		//  enable
-            Onof = true;
+            isOn = true;
 			imageSoundButton.sprite = soundEnabled;
             // Setting the slider here matters because Update compares it against 0.05 and would
             // toggle again if it stayed near zero, so a volume saved under that comes back full.
@@ -180,14 +180,14 @@ public class GameManager : MonoBehaviour
 		{
             PlayerPrefs.SetInt("soundOnOff", 0);
             PlayerPrefs.SetFloat("sound", soundSlider.value);
-            Onof = false;
+            isOn = false;
             imageSoundButton.sprite = soundDisabled;
             soundSlider.value = 0;
 		}
 
         foreach(AudioSource AS in SoundEffects)
         {
-            AS.enabled = Onof;
+            AS.enabled = isOn;
         }
 
 	}
@@ -201,12 +201,12 @@ public class GameManager : MonoBehaviour
         //		setting = false
         //		and hide Music ON Image
 
-        bool Onof;
+        bool isOn;
 
         if (PlayerPrefs.GetInt("musicOnOff", 1) == 0)  //  disabled
         {
 			PlayerPrefs.SetInt("musicOnOff", 1);		//  enable
-			Onof = true;
+			isOn = true;
 			imageMusicButton.sprite = musicEnabled;
             musicSlider.value = PlayerPrefs.GetFloat("music");
             if (musicSlider.value < 0.05f) musicSlider.value = 1;
@@ -216,13 +216,13 @@ public class GameManager : MonoBehaviour
         {
 			PlayerPrefs.SetInt("musicOnOff", 0);
             PlayerPrefs.SetFloat("music", musicSlider.value);
-            Onof = false;
+            isOn = false;
             imageMusicButton.sprite = musicDisabled;
             musicSlider.value = 0;
         }
 
 
-        music.enabled = Onof;
+        music.enabled = isOn;
     }
     void Start()
     {
@@ -230,7 +230,7 @@ public class GameManager : MonoBehaviour
         // player.
         if (playerInfo.GameMode == GameMode.Training && playerInfo.LevelCurrent == 2)
         {
-            for (int us = 0; us < 5; us++)
+            for (int i = 0; i < 5; i++)
             {
                 Instantiate(Resources.Load("BotStag") as GameObject, PlayerController.Instance.player.transform.position + new Vector3(Random.Range(-7, 7), Random.Range(-7, 7), Random.Range(-7, 7)), Quaternion.Euler(0, Random.Range(0, 359), 0));
             }

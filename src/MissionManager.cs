@@ -22,7 +22,7 @@ public class MissionManager : MonoBehaviour
     public Text misProgress;
     public Text misCountText;
 
-    bool misCopmlite;
+    bool misComplete;
 
     public GameObject misWindow;
     public GameObject misBtn;
@@ -42,12 +42,12 @@ public class MissionManager : MonoBehaviour
     {
         if(myMisId == 1)
         {
-            if (!misCopmlite)
+            if (!misComplete)
             {
                 misProgress.text = objectCurrent.ToString() + "/" + objectMax.ToString();
                 if (objectCurrent >= objectMax)
                 {
-                    misCopmlite = true;
+                    misComplete = true;
                     SetMission();
 
                 }
@@ -56,12 +56,12 @@ public class MissionManager : MonoBehaviour
 
         if (myMisId == 2)
         {
-            if (!misCopmlite)
+            if (!misComplete)
             {
                 misProgress.text = killCurrent.ToString() + "/" + killMax.ToString();
                 if (killCurrent >= killMax)
                 {
-                    misCopmlite = true;
+                    misComplete = true;
                     SetMission();
 
                 }
@@ -75,7 +75,7 @@ public class MissionManager : MonoBehaviour
     /// </summary>
     public void SetMission()
     {
-        if (misCopmlite)
+        if (misComplete)
         {
             if (myMisId == 1)
             {
@@ -97,7 +97,7 @@ public class MissionManager : MonoBehaviour
             misCountText.text = "0";
 
             myMisId = 0;
-            misCopmlite = false;        
+            misComplete = false;        
         }
     }
 

@@ -47,7 +47,7 @@ public class PlayerController : MonoBehaviour
 
     private float jumpTime;
     private bool isEating = false;
-    private float sleepLenth = 2f;
+    private float sleepLength = 2f;
     private Vector3 jumpAcceleration= new Vector3(0, 0, 0);
     public float jumpLenth = 5f;
     private bool sleeped = false; // Используется для миссий.
@@ -608,8 +608,8 @@ public class PlayerController : MonoBehaviour
             Debug.DrawRay(BackLeft.position, curNormal, Color.black);
             Debug.DrawRay(player.transform.position, curNormal, Color.black);
 
-            Quaternion roation = Quaternion.FromToRotation(Vector3.up, curNormal);
-            player.transform.rotation = roation * Quaternion.Euler(0, curDir, 0);
+            Quaternion rotation = Quaternion.FromToRotation(Vector3.up, curNormal);
+            player.transform.rotation = rotation * Quaternion.Euler(0, curDir, 0);
 
 
         }
@@ -624,8 +624,8 @@ public class PlayerController : MonoBehaviour
             Debug.DrawRay(BackLeft.position, curNormal, Color.black);
             Debug.DrawRay(player.transform.position, curNormal, Color.black);
 
-            Quaternion roation = Quaternion.FromToRotation(Vector3.up, curNormal);
-            player.transform.rotation = roation * Quaternion.Euler(0, curDir, 0);
+            Quaternion rotation = Quaternion.FromToRotation(Vector3.up, curNormal);
+            player.transform.rotation = rotation * Quaternion.Euler(0, curDir, 0);
 
             // The RayOrigin up-ray snapping this transform to the trlm surface is repeated after
             // every position change in this class. It keeps the controller's root on the hit
@@ -1156,7 +1156,7 @@ public class PlayerController : MonoBehaviour
     {
         sleepPanel.SetActive(true);
         sleepProgressUpdater.SetAmount(0);
-        tt = 0;
+        sleepTime = 0;
     }
 
     public void FellAsleep(bool inNest)
@@ -1180,16 +1180,16 @@ public class PlayerController : MonoBehaviour
         }
     }
 
-    float tt = 0;
+    float sleepTime = 0;
     // This breaks the game state to pause until the panel proceeds
     public IEnumerator Waiting()
     {
-        // tt advances by fixedDeltaTime per yield, not by real time. With sleepLenth 2, the pause
-        // lasts 2 / fixedDeltaTime frames, for example 100 frames at the default 0.02 step.
-        while (tt < sleepLenth)
+        // sleepTime advances by fixedDeltaTime per yield, not by real time. With sleepLength 2, the
+        // pause lasts 2 / fixedDeltaTime frames, for example 100 frames at the default 0.02 step.
+        while (sleepTime < sleepLength)
         {
-            tt += Time.fixedDeltaTime;
-            sleepProgressUpdater.SetAmount(tt / sleepLenth);
+            sleepTime += Time.fixedDeltaTime;
+            sleepProgressUpdater.SetAmount(sleepTime / sleepLength);
             yield return null;
         }
         sleepPanel.SetActive(false);

@@ -25,7 +25,7 @@ public class SpawnBot : MonoBehaviour
 	public bool isInsideVillage;
 	private SpawnBotInit spawnBotInit;
 	private bool[] AvailableBots;
-	private int AllChanches;
+	private int AllChances;
 	private Terrain terrain;
 	private TerrainData terrainData;
 	public LayerMask lm;
@@ -61,7 +61,7 @@ public class SpawnBot : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Must run only once: AllChanches is added to, never reset.
+	/// Must run only once: AllChances is added to, never reset.
 	/// </summary>
 	private void SetBotAvailability ()
 	{
@@ -78,7 +78,7 @@ public class SpawnBot : MonoBehaviour
 			}
 
 			if (AvailableBots [i]) {
-				AllChanches += spawnBotInit.botsToSpawn [i].ChanceWeight;
+				AllChances += spawnBotInit.botsToSpawn [i].ChanceWeight;
 			}
 		}
 	}
@@ -86,7 +86,7 @@ public class SpawnBot : MonoBehaviour
 	public void CreateBot ()
 	{
 		//generate random bot 
-		int rnd = UnityEngine.Random.Range (0, AllChanches);
+		int rnd = UnityEngine.Random.Range (0, AllChances);
 		int t = 0;
 
 		while (rnd >= 0) {
@@ -150,9 +150,9 @@ public class SpawnBot : MonoBehaviour
 				// Three tries, each offset -5..4 on X and Z; every ray that hits layers in lm
 				// places one item, so up to three appear.
 				for (int z = 0; z < 3; z++) {
-					Vector3 player = zpos + new Vector3 (UnityEngine.Random.Range (-5, 5), 100f, UnityEngine.Random.Range (-5, 5));
+					Vector3 rayOrigin = zpos + new Vector3 (UnityEngine.Random.Range (-5, 5), 100f, UnityEngine.Random.Range (-5, 5));
 					RaycastHit hit;
-					if (Physics.Raycast (player, Vector3.down, out hit, Mathf.Infinity, lm)) {
+					if (Physics.Raycast (rayOrigin, Vector3.down, out hit, Mathf.Infinity, lm)) {
 						g = Instantiate (Resources.Load (botToSpawn.NameInResources) as GameObject, hit.point + new Vector3 (0, 0.1f, 0), Quaternion.Euler (0, UnityEngine.Random.Range (0, 359), 0));
 						g.transform.SetParent (trBots);
 						g.name = botToSpawn.NameInResources;
